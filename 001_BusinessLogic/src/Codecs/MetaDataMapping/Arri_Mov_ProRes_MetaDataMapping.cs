@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using BusinessLogic.Reports;
+using System.Linq;
+using BusinessLogic.Engine.MediaEngine;
+
+namespace BusinessLogic.Codecs.MetaDataMapping
+{
+    /// <summary>
+    /// Arri ProRes MOV. Several fields need extra parsing here that the ARRIRAW mapper does not do.
+    /// </summary>
+    public class Arri_Mov_ProRes_MetaDataMapping : MetaDataMappingBase
+    {
+        public override Clip MapMetaData(MediaEngineMetaData metaData, Clip clip)
+        {
+            // Dictionary of metadata extracted from the file
+            if (metaData != null)
+            {
+                Dictionary<string, object> remainingMetadata = metaData.additionalMetaData;
+
+                clip.CameraMetaData.CameraName = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.CameraModel"));
+                clip.CameraMetaData.CameraSerialNumber = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.CameraSerialNumber"));
+                // CameraName is set just above, so the camera model prefix can be cut from the
+                // version, with any following '_' or ' ' removed. A missing field makes ToString
+                // throw inside func, and MapParameter then returns "".
+                clip.CameraMetaData.FirmwareVersion = MapParameter<string>(null, null, () =>
+                {
+                    string version = GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.SupVersion").ToString();
+                    if (!string.IsNullOrEmpty(clip.CameraMetaData.CameraName) && version.StartsWith(clip.CameraMetaData.CameraName))
+                    {
+                        version = version.Substring(clip.CameraMetaData.CameraName.Length).TrimStart('_').TrimStart(' ');
+                    }
+                    return version;
+                });
+                // The lens serial is read before LensInformation because the lens text is trimmed
+                // against it.
+                clip.CameraMetaData.LensSerialNumber = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.LensSerialNumber"));
+                clip.CameraMetaData.LensInformation = MapParameter<string>(null, null, () =>
+                {
+                    string lensInformation = GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.LensType").ToString();
+                    if (!string.IsNullOrEmpty(clip.CameraMetaData.LensSerialNumber) && lensInformation.EndsWith(clip.CameraMetaData.LensSerialNumber))
+                    {
+                        // The text is cut at the first place the serial appears, which may come
+                        // before its ending match.
+                        lensInformation = lensInformation.Remove(lensInformation.IndexOf(clip.CameraMetaData.LensSerialNumber)).Trim();
+                    }
+                    return lensInformation;
+                });
+                // This looks up an empty key.
+                clip.CameraMetaData.TimeCodeStart = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, ""));
+                // SensorFps is divided as a whole number, so 25000 gives 25 and 23976 gives 23;
+                // the fraction is lost before the cast to double.
+                clip.CameraMetaData.SensorFPS = MapParameter<double>(Convert.ToInt64(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.SensorFps")) / 1000);
+                // The angle is in tenths of a degree, with the division done as a whole number, so
+                // 1725 gives 172. Convert.ToInt64 of a missing value gives 0.
+                clip.CameraMetaData.ShutterAngle = MapParameter<double>(Convert.ToInt64(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.ShutterAngle")) / 10, double.MinValue);
+                clip.CameraMetaData.WhiteBalance = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.WhiteBalanceKelvin"));
+                clip.CameraMetaData.ISO = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.TempSensor"));
+                clip.CameraMetaData.Tint = MapParameter<double>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.WhiteBalanceTintCc"), double.MinValue);
+                clip.CameraMetaData.Scene = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.SceneName"));
+                clip.CameraMetaData.Take = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.TakeName"));
+                clip.ExtendedMetadata = remainingMetadata;
+            }
+
+            return clip;
+        }
+
+        public override bool MatchesOnAdditionalMetadata(MediaEngineMetaData metaData)
+        {
+            // This matches if any one Arri field is there. The repeated CameraModel entry changes
+            // nothing.
+            if (metaData?.additionalMetaData?.Count > 0 && 
+                (new string[]
+                    {
+                        "com.arri.camera.CameraModel",
+                        "com.arri.camera.CameraModel",
+                        "com.arri.camera.CameraSerialNumber",
+                        "com.arri.camera.SupVersion",
+                        "com.arri.camera.SensorFps",
+                        "com.arri.camera.ShutterAngle",
+                        "com.arri.camera.WhiteBalanceKelvin",
+                        "com.arri.camera.TempSensor",
+                        "com.arri.camera.WhiteBalanceTintCc",
+                        "com.arri.camera.LensType",
+                        "com.arri.camera.SceneName",
+                        "com.arri.camera.TakeName",
+                    }).Any(metaDataField => metaData.additionalMetaData.ContainsKey(metaDataField)))
+            {
+                return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace EventLogging.Interfaces.ScriptEventMessages
+{
+    /// <summary>
+    /// This event has no properties, so it serializes to {}.
+    /// </summary>
+    internal class AppStartedEvent : EventBase
+    {
+    }
+}

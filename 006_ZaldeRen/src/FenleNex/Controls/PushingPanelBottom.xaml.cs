@@ -1,0 +1,106 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace FenleNex.Controls
+{
+    /// <summary>
+    /// Interaction logic for PushingPanelBottom.xaml
+    /// </summary>
+    public partial class PushingPanelBottom : UserControl
+    {
+        /// <summary>
+        /// Content hosted by the panel; there is no default content.
+        /// </summary>
+        public static readonly DependencyProperty PushingContentProperty =
+                                                   DependencyProperty.Register
+                                                   (
+                                                       "PushingContent",
+                                                       typeof(object),
+                                                       typeof(PushingPanelBottom),
+                                                       new UIPropertyMetadata(null)
+                                                   );
+
+        /// <summary>
+        /// Off by default.
+        /// </summary>
+        public static readonly DependencyProperty EnabledProperty =
+                                                   DependencyProperty.Register
+                                                   (
+                                                       "Enabled",
+                                                       typeof(bool),
+                                                       typeof(PushingPanelBottom),
+                                                       new PropertyMetadata(false)
+                                                   );
+        /// <summary>
+        /// Attached, so any FrameworkElement can take a bottom margin given as a string; each
+        /// change rewrites only Margin.Bottom.
+        /// </summary>
+        public static readonly DependencyProperty MarginBottomProperty =
+                                                   DependencyProperty.RegisterAttached
+                                                   (
+                                                       "MarginBottom",
+                                                       typeof(string),
+                                                       typeof(PushingPanelBottom),
+                                                       new UIPropertyMetadata(OnMarginBottomPropertyChanged)
+                                                   );
+
+        public object PushingContent
+        {
+            get { return GetValue(PushingContentProperty); }
+            set { SetValue(PushingContentProperty, value); }
+        }
+
+        public bool Enabled
+        {
+            get { return (bool)GetValue(EnabledProperty); }
+            set { SetValue(EnabledProperty, value); }
+        }
+        public static string GetMarginBottom(FrameworkElement element)
+        {
+            return (string)element.GetValue(MarginBottomProperty);
+        }
+        public static void SetMarginBottom(FrameworkElement element, string value)
+        {
+            element.SetValue(MarginBottomProperty, value);
+        }
+        /// <summary>
+        /// Thickness is a struct, so it is copied, edited and assigned back, because Margin.Bottom
+        /// can't be set in place. Left, Top and Right keep their values. Any failure, including a
+        /// null value, leaves the margin as it was.
+        /// </summary>
+        private static void OnMarginBottomPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+        {
+            if (obj is FrameworkElement element)
+            {
+                try
+                {
+                    // Convert incoming value to a double.  Value is assumed to be a valid "length" string value.  If this 
+                    // cast fails, the outer catch{} block will handle that. 
+                    var nfi = new System.Globalization.NumberFormatInfo();
+                    // A fresh NumberFormatInfo uses invariant separators, so "12.5" parses the
+                    // same under any user culture.
+                    nfi.NegativeSign = "-";
+
+                    // The value is rounded up below, so "12.2" gives a bottom margin of 13; a
+                    // result outside the Int32 range throws and is ignored.
+                    var _Value = double.Parse((string)args.NewValue, nfi);
+
+                    // Get current Margin on the Panel. 
+                    Thickness _Margin = element.Margin;
+
+                    // Set new value for Bottom element. 
+                    _Margin.Bottom = System.Convert.ToInt32(global::System.Math.Ceiling(_Value));
+
+                    // Assign new Margin back to Panel. 
+                    element.Margin = _Margin;
+                }
+                catch { }
+            }
+        }
+
+        public PushingPanelBottom()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,149 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ZaldeRen.ALVATRO_DependencyProperties
+{
+	/// <summary>
+	/// Attached properties that each set one side of a Control's Padding and keep the other three
+	/// sides. Elements that are not Controls are ignored.
+	/// </summary>
+	public class Padding
+	{
+		#region Left/Top/Right/Bottom
+		/// <summary>
+		/// Changes arrive through these callbacks, so setting the attached property in XAML or a
+		/// style updates the Padding.
+		/// </summary>
+		public static readonly DependencyProperty LeftProperty = DependencyProperty.RegisterAttached("Left", typeof(double), typeof(Padding), new PropertyMetadata(OnLeftPropertyChanged));
+		public static readonly DependencyProperty TopProperty = DependencyProperty.RegisterAttached("Top", typeof(double), typeof(Padding), new PropertyMetadata(OnTopPropertyChanged));
+		public static readonly DependencyProperty RightProperty = DependencyProperty.RegisterAttached("Right", typeof(double), typeof(Padding), new PropertyMetadata(OnRightPropertyChanged));
+		public static readonly DependencyProperty BottomProperty = DependencyProperty.RegisterAttached("Bottom", typeof(double), typeof(Padding), new PropertyMetadata(OnBottomPropertyChanged));
+
+		/// <summary>
+		/// Writes the Padding directly and keeps the current Top, Right and Bottom. For example,
+		/// (1,2,3,4) with value 9 becomes (9,2,3,4).
+		/// </summary>
+		public static void SetLeft(UIElement element, double value)
+		{
+			Control td = element as Control;
+			if (td != null)
+			{
+				Thickness th = td.Padding;
+                td.Padding = new Thickness(value, th.Top, th.Right, th.Bottom);
+			}
+		}
+		public static double GetLeft(UIElement element)
+		{
+			return 0;
+		}
+		private static void OnLeftPropertyChanged(DependencyObject obj,
+                                                  DependencyPropertyChangedEventArgs args)
+		{
+			// The 'as' cast returns null for a non-Control target, so the change is dropped
+			// without an error.
+			Control td = obj as Control;
+			if (td != null)
+			{
+				// Any exception while updating the Padding, such as a failed cast of NewValue, is
+				// swallowed and the Padding stays as it was.
+				try
+				{
+					// Thickness is a struct, so the edited copy has to be assigned back to Padding
+					// before the control sees it.
+					Thickness th = td.Padding;
+					th.Left = (double)args.NewValue;
+					td.Padding = th;
+				}
+				catch { }
+			}
+		}
+
+		public static void SetTop(UIElement element, double value)
+		{
+			Control td = element as Control;
+			if (td != null)
+			{
+				Thickness th = td.Padding;
+                td.Padding = new Thickness(th.Left, value, th.Right, th.Bottom);
+			}
+		}
+		public static double GetTop(UIElement element)
+		{
+			return 0;
+		}
+		private static void OnTopPropertyChanged(DependencyObject obj,
+                                                  DependencyPropertyChangedEventArgs args)
+		{
+			Control td = obj as Control;
+			if (td != null)
+			{
+				try
+				{
+					Thickness th = td.Padding;
+					th.Top = (double)args.NewValue;
+					td.Padding = th;
+				}
+				catch { }
+			}
+		}
+
+		public static void SetRight(UIElement element, double value)
+		{
+			Control td = element as Control;
+			if (td != null)
+			{
+				Thickness th = td.Padding;
+                td.Padding = new Thickness(th.Left, th.Top, value, th.Bottom);
+			}
+		}
+		public static double GetRight(UIElement element)
+		{
+			return 0;
+		}
+		private static void OnRightPropertyChanged(DependencyObject obj,
+                                                  DependencyPropertyChangedEventArgs args)
+		{
+			Control td = obj as Control;
+			if (td != null)
+			{
+				try
+				{
+					Thickness th = td.Padding;
+					th.Right = (double)args.NewValue;
+					td.Padding = th;
+				}
+				catch { }
+			}
+		}
+
+		public static void SetBottom(UIElement element, double value)
+		{
+			Control td = element as Control;
+			if (td != null)
+			{
+				Thickness th = td.Padding;
+                td.Padding = new Thickness(th.Left, th.Top, th.Right, value);
+			}
+		}
+		public static double GetBottom(UIElement element)
+		{
+			return 0;
+		}
+		private static void OnBottomPropertyChanged(DependencyObject obj,
+                                                  DependencyPropertyChangedEventArgs args)
+		{
+			Control td = obj as Control;
+			if (td != null)
+			{
+				try
+				{
+					Thickness th = td.Padding;
+					th.Bottom = (double)args.NewValue;
+					td.Padding = th;
+				}
+				catch { }
+			}
+		}
+		#endregion
+	}
+}
