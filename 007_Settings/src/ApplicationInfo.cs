@@ -34,7 +34,7 @@ internal static class ApplicationInfo {
     /// Path of the running process executable, which can differ from the Location of the assembly
     /// chosen in GetAssembly.
     /// </summary>
-    public static string EntryAssemblyFileLocation => Environment.ProcessPath;
+    public static string EntryAssemblyFileLocation => System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
 
     private static Assembly GetAssembly() {
         Assembly asm = null;

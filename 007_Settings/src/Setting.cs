@@ -75,12 +75,12 @@ namespace Settings.Setting
         /// The channel is fixed at BETA in code. Reads never consult the registry, and SetValue
         /// always throws.
         /// </summary>
-        private readonly FenleNex.Win.SharedDependencies.UpdateController.Types.ReleaseTypeEnum _releaseType = FenleNex.Win.SharedDependencies.UpdateController.Types.ReleaseTypeEnum.BETA;
+        private readonly FenleNex.Win.SharedDependencies.UpdateController.Types.ReleaseTypeEnum _releaseType = FenleNex.Win.SharedDependencies.UpdateController.Types.ReleaseTypeEnum.Beta;
 
         public override T GetValue<T>()
         {
             // Asking for the enum type returns the field itself. Asking for string returns its
-            // enum name, for example "BETA".
+            // enum name, for example "Beta".
             if (typeof(T).Equals(typeof(FenleNex.Win.SharedDependencies.UpdateController.Types.ReleaseTypeEnum)))
                 return (T)Convert.ChangeType(_releaseType, typeof(T));
 
@@ -91,11 +91,11 @@ namespace Settings.Setting
                 switch (_releaseType)
                 {
                     case FenleNex.Win.SharedDependencies.UpdateController.Types.ReleaseTypeEnum.NONE:
-                    case FenleNex.Win.SharedDependencies.UpdateController.Types.ReleaseTypeEnum.BETA:
+                    case FenleNex.Win.SharedDependencies.UpdateController.Types.ReleaseTypeEnum.Beta:
                     case FenleNex.Win.SharedDependencies.UpdateController.Types.ReleaseTypeEnum.RC:
                         value = _releaseType.ToString();
                         break;
-                    // Any channel other than NONE, BETA or RC is refused rather than converted to
+                    // Any channel other than NONE, Beta or RC is refused rather than converted to
                     // a string.
                     default:
                         ThrowNotSupportedException();

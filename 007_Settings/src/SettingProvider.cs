@@ -319,7 +319,7 @@ public class SettingProvider : ISetting, INotifyPropertyChanged
                 m_Logger.Error($"Exception in removing depricated registry entries: {ex.Message}");
             }
 
-            string path20 = Instance.GetSetting("Settings").GetValue<string>(nameof(Report.ReportLocation));
+            string path20 = Instance.GetSetting("Settings").GetValue<string>("ReportLocation");
             string path20_Old = System.IO.Path.Combine(path20, "Reports", "Report Data");
 
             try

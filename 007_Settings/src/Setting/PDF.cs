@@ -17,12 +17,12 @@ internal class PDF : SpecificSettingBase
         {
             case "THEME":
                 ValidateIsOfType<T>(typeof(PDFTheme));
-                // Falls back to standard or portrait when nothing is stored. The cast accepts any
+                // Falls back to dark or portrait when nothing is stored. The cast accepts any
                 // stored integer, even one that matches no enum member.
-                return (T)Convert.ChangeType((PDFTheme)GetRegistryValueSpecialization((int)PDFTheme.standard, "Theme"), typeof(T));
+                return (T)Convert.ChangeType((PDFTheme)GetRegistryValueSpecialization((int)PDFTheme.DARKMODE, "Theme"), typeof(T));
             case "ORIENTATION":
                 ValidateIsOfType<T>(typeof(PDFOrientation));
-                return (T)Convert.ChangeType((PDFOrientation)GetRegistryValueSpecialization((int)PDFOrientation.portrait, "Orientation"), typeof(T));
+                return (T)Convert.ChangeType((PDFOrientation)GetRegistryValueSpecialization((int)PDFOrientation.PORTRAIT, "Orientation"), typeof(T));
             default:
                 {
                     // The return is reached only if ThrowArgumentException returns.
