@@ -434,7 +434,7 @@ namespace CommandAutomation
                 {
                     StartInfo =
                     {
-                        FileName = Environment.ProcessPath,
+                        FileName = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName,
                         Arguments = "restart"
                     }
                 }.Start();
@@ -533,7 +533,7 @@ namespace CommandAutomation
             m_CallbackLogger.Info("Activating License");
             await LicenseController.Instance.ActivateLicense(activateLicense.key, true);
 
-            if (LicenseController.Instance.LicenseInformation.Error != LicenseError.None)
+            if (LicenseController.Instance.LicenseInformation.Error != LicenseError.NoError)
             {
                 LicenseController.Instance.ShowLicenseError(null, activateLicense.key);
             }
@@ -548,7 +548,7 @@ namespace CommandAutomation
                 Settings.SettingProvider.Instance.LicenseState = LicenseState.Demo;
             }
 
-            if (LicenseController.Instance.LicenseInformation.Error != LicenseError.None)
+            if (LicenseController.Instance.LicenseInformation.Error != LicenseError.NoError)
             {
                 LicenseController.Instance.ShowLicenseError(null, string.Empty);
             }

@@ -146,7 +146,7 @@ namespace BusinessLogic.PDF
                 // the next PDF without restarting.
                 var printSettings = _browserController.CoreWebView2.Environment.CreatePrintSettings();
                 var pdfOrientation = SettingProvider.Instance.GetSetting("PDF").GetValue<PDFOrientation>("Orientation");
-                if (pdfOrientation == PDFOrientation.Landscape)
+                if (pdfOrientation == PDFOrientation.LANDSCAPE)
                 {
                     printSettings.Orientation = CoreWebView2PrintOrientation.Landscape;
                 }

@@ -6,11 +6,9 @@ using Settings;
 using FenleNex.Win.SharedDependencies.HermesController;
 using FenleNex.Win.SharedDependencies.HermesController.Metadata;
 using FenleNex.Win.SharedDependencies.Utilities.CLI;
-using FenleNex.Win.SharedDependencies.Utilities.Comparer;
 using FenleNex.Win.SharedDependencies.Utilities.FileSystem;
 using FenleNex.Win.SharedDependencies.Utilities.Formatting;
 using FenleNex.Win.SharedDependencies.Utilities.Json;
-using FenleNex.Win.SharedDependencies.Utilities.PDF;
 using BusinessLogic.MetadataMapping;
 using EventLogging;
 
@@ -60,11 +58,11 @@ namespace BusinessLogic.Reports
 
 			if (CreateReportLocation(ReportPath))
 			{
-				var rec709ColorConversion = SettingProvider.Instance.GetSetting("Settings").GetValue<bool>(nameof(Settings.UserSettings.Interface.Rec709ColorConversionEnabled));
+				var rec709ColorConversion = SettingProvider.Instance.GetSetting("Settings").GetValue<bool>("Rec709ColorConversionEnabled");
 				var lutFile = string.Empty;
 				if (!rec709ColorConversion)
 				{
-                    lutFile = SettingProvider.Instance.GetSetting("Settings").GetValue<string>(nameof(Settings.UserSettings.Interface.LutFile));
+                    lutFile = SettingProvider.Instance.GetSetting("Settings").GetValue<string>("LutFile");
                 }
 				var stillDestination = System.IO.Path.Combine(ReportPath, "Report Data/images/stills/");
 				var reportContainsFilteredRaw = false;

@@ -35,6 +35,14 @@ namespace BusinessLogic.Reports
             InvokeExecutionEvent( JobExecutionEventType.CANCELED );
 		}
 		
+		/// <summary>
+		/// Prints the report's PDF again.
+		/// </summary>
+		public async void Export()
+		{
+			await ExportReportAsPdf();
+		}
+
 		private void InvokeExecutionEvent(JobExecutionEventType eventType)
 		{
 			ExecutionEvent?.Invoke(this, new JobExecutionEventArgs(eventType));

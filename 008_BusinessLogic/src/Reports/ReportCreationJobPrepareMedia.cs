@@ -11,11 +11,9 @@ using Settings;
 using FenleNex.Win.SharedDependencies.HermesController;
 using FenleNex.Win.SharedDependencies.HermesController.Metadata;
 using FenleNex.Win.SharedDependencies.Utilities.CLI;
-using FenleNex.Win.SharedDependencies.Utilities.Comparer;
 using FenleNex.Win.SharedDependencies.Utilities.FileSystem;
 using FenleNex.Win.SharedDependencies.Utilities.Formatting;
 using FenleNex.Win.SharedDependencies.Utilities.Json;
-using FenleNex.Win.SharedDependencies.Utilities.PDF;
 using BusinessLogic.MetadataMapping;
 using BusinessLogic.Preferences;
 using EventLogging;
@@ -254,7 +252,7 @@ namespace BusinessLogic.Reports
 				return;
 			}
 			
-			var lutFile = SettingProvider.Instance.GetSetting(nameof(Settings)).GetValue<string>(nameof(Settings.UserSettings.Interface.LutFile));
+			var lutFile = SettingProvider.Instance.GetSetting(nameof(Settings)).GetValue<string>("LutFile");
 			if (string.IsNullOrEmpty(lutFile) || !File.Exists(lutFile))
 				return;
 			m_Report.Summary.ColorConversion = Path.GetFileName(lutFile);

@@ -5,11 +5,9 @@ using Settings;
 using Settings.Interfaces;
 using FenleNex.Win.SharedDependencies.HermesController;
 using FenleNex.Win.SharedDependencies.Utilities.CLI;
-using FenleNex.Win.SharedDependencies.Utilities.Comparer;
 using FenleNex.Win.SharedDependencies.Utilities.FileSystem;
 using FenleNex.Win.SharedDependencies.Utilities.Formatting;
 using FenleNex.Win.SharedDependencies.Utilities.Json;
-using FenleNex.Win.SharedDependencies.Utilities.PDF;
 using BusinessLogic.MetadataMapping;
 using EventLogging;
 using Localization;
@@ -95,7 +93,7 @@ namespace BusinessLogic.Reports
 			// The CLI writes index.html into ReportPath; it is renamed below to the report name
 			// that HtmlPath and the shortcut expect.
 			var arguments = "--target=\"" + ReportPath + "\" " +
-			                (m_Preferences.PDFTheme == PDFTheme.Dark ? "--theme=dark" : "--theme=light");
+			                (m_Preferences.PDFTheme == PDFTheme.DARKMODE ? "--theme=dark" : "--theme=light");
 			try
 			{
 				// Canceling the token ends the CLI run; the catch sets m_Canceled so Execute
@@ -142,16 +140,10 @@ namespace BusinessLogic.Reports
 		/// <returns>TRUE if success, otherwise false</returns>
 		private async Task<bool> ExportReportAsPdf()
 		{
-			PdfPrintSettings pdfPrintSettings = null;
-			// Orientation comes from the "PDF" setting group, not from ProjectPreferences; null
-			// leaves the printer defaults.
-			if (SettingProvider.Instance.GetSetting("PDF").GetValue<PDFOrientation>(nameof(Settings.UserSettings.PDFGenerator.Orientation)) == PDFOrientation.Landscape)
-				pdfPrintSettings = new PdfPrintSettings {Orientation = PdfPrintOrientation.Landscape};
-
-			return await PdfPrinter.Print(
+			// The printer reads the orientation from the "PDF" setting group itself.
+			return await BusinessLogic.PDF.PdfPrinter.Instance.Print(
 				System.IO.Path.Combine(ReportPath, m_ReportName.ReplaceForbiddenFileCharacters("_", true) + ".html"),
-				PdfPath, 
-				pdfPrintSettings);
+				PdfPath);
 		}
 		
 		private void SaveReportOnSource()

@@ -1,75 +1,75 @@
 using System;
 using System.Collections.Generic;
-using BusinessLogic.Reports;
+using BusinessLogic.Interfaces;
 using System.Linq;
-using BusinessLogic.Engine.MediaEngine;
+using FenleNex.Win.SharedDependencies.HermesController.Metadata;
 
-namespace BusinessLogic.Codecs.MetaDataMapping
+namespace BusinessLogic.MetadataMapping
 {
     /// <summary>
     /// Arri ProRes MOV. Several fields need extra parsing here that the ARRIRAW mapper does not do.
     /// </summary>
     public class Arri_Mov_ProRes_MetaDataMapping : MetaDataMappingBase
     {
-        public override Clip MapMetaData(MediaEngineMetaData metaData, Clip clip)
+        public override IClip MapMetaData(HermesClipMetadata metaData, IClip clip)
         {
             // Dictionary of metadata extracted from the file
             if (metaData != null)
             {
-                Dictionary<string, object> remainingMetadata = metaData.additionalMetaData;
+                Dictionary<string, object> remainingMetadata = metaData.AdditionalMetadata;
 
-                clip.CameraMetaData.CameraName = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.CameraModel"));
-                clip.CameraMetaData.CameraSerialNumber = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.CameraSerialNumber"));
+                clip.CameraMetadata.Model = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.CameraModel"));
+                clip.CameraMetadata.CameraSerialNumber = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.CameraSerialNumber"));
                 // CameraName is set just above, so the camera model prefix can be cut from the
                 // version, with any following '_' or ' ' removed. A missing field makes ToString
                 // throw inside func, and MapParameter then returns "".
-                clip.CameraMetaData.FirmwareVersion = MapParameter<string>(null, null, () =>
+                clip.CameraMetadata.FirmwareVersion = MapParameter<string>(null, null, () =>
                 {
                     string version = GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.SupVersion").ToString();
-                    if (!string.IsNullOrEmpty(clip.CameraMetaData.CameraName) && version.StartsWith(clip.CameraMetaData.CameraName))
+                    if (!string.IsNullOrEmpty(clip.CameraMetadata.Model) && version.StartsWith(clip.CameraMetadata.Model))
                     {
-                        version = version.Substring(clip.CameraMetaData.CameraName.Length).TrimStart('_').TrimStart(' ');
+                        version = version.Substring(clip.CameraMetadata.Model.Length).TrimStart('_').TrimStart(' ');
                     }
                     return version;
                 });
                 // The lens serial is read before LensInformation because the lens text is trimmed
                 // against it.
-                clip.CameraMetaData.LensSerialNumber = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.LensSerialNumber"));
-                clip.CameraMetaData.LensInformation = MapParameter<string>(null, null, () =>
+                clip.CameraMetadata.LensSerialNumber = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.LensSerialNumber"));
+                clip.CameraMetadata.LensModel = MapParameter<string>(null, null, () =>
                 {
                     string lensInformation = GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.LensType").ToString();
-                    if (!string.IsNullOrEmpty(clip.CameraMetaData.LensSerialNumber) && lensInformation.EndsWith(clip.CameraMetaData.LensSerialNumber))
+                    if (!string.IsNullOrEmpty(clip.CameraMetadata.LensSerialNumber) && lensInformation.EndsWith(clip.CameraMetadata.LensSerialNumber))
                     {
                         // The text is cut at the first place the serial appears, which may come
                         // before its ending match.
-                        lensInformation = lensInformation.Remove(lensInformation.IndexOf(clip.CameraMetaData.LensSerialNumber)).Trim();
+                        lensInformation = lensInformation.Remove(lensInformation.IndexOf(clip.CameraMetadata.LensSerialNumber)).Trim();
                     }
                     return lensInformation;
                 });
                 // This looks up an empty key.
-                clip.CameraMetaData.TimeCodeStart = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, ""));
+                clip.CameraMetadata.Timecode = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, ""));
                 // SensorFps is divided as a whole number, so 25000 gives 25 and 23976 gives 23;
                 // the fraction is lost before the cast to double.
-                clip.CameraMetaData.SensorFPS = MapParameter<double>(Convert.ToInt64(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.SensorFps")) / 1000);
+                clip.CameraMetadata.SensorFPS = MapParameter<double>(Convert.ToInt64(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.SensorFps")) / 1000);
                 // The angle is in tenths of a degree, with the division done as a whole number, so
                 // 1725 gives 172. Convert.ToInt64 of a missing value gives 0.
-                clip.CameraMetaData.ShutterAngle = MapParameter<double>(Convert.ToInt64(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.ShutterAngle")) / 10, double.MinValue);
-                clip.CameraMetaData.WhiteBalance = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.WhiteBalanceKelvin"));
-                clip.CameraMetaData.ISO = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.TempSensor"));
-                clip.CameraMetaData.Tint = MapParameter<double>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.WhiteBalanceTintCc"), double.MinValue);
-                clip.CameraMetaData.Scene = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.SceneName"));
-                clip.CameraMetaData.Take = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.TakeName"));
+                clip.CameraMetadata.ShutterAngle = MapParameter<double>(Convert.ToInt64(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.ShutterAngle")) / 10, double.MinValue);
+                clip.CameraMetadata.WhiteBalance = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.WhiteBalanceKelvin"));
+                clip.CameraMetadata.ISO = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.TempSensor"));
+                clip.CameraMetadata.Tint = MapParameter<double>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.WhiteBalanceTintCc"), double.MinValue);
+                clip.CameraMetadata.Scene = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.SceneName"));
+                clip.CameraMetadata.Take = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.TakeName"));
                 clip.ExtendedMetadata = remainingMetadata;
             }
 
             return clip;
         }
 
-        public override bool MatchesOnAdditionalMetadata(MediaEngineMetaData metaData)
+        public override bool MatchesOnAdditionalMetadata(HermesClipMetadata metaData)
         {
             // This matches if any one Arri field is there. The repeated CameraModel entry changes
             // nothing.
-            if (metaData?.additionalMetaData?.Count > 0 && 
+            if (metaData?.AdditionalMetadata?.Count > 0 && 
                 (new string[]
                     {
                         "com.arri.camera.CameraModel",
@@ -84,7 +84,7 @@ namespace BusinessLogic.Codecs.MetaDataMapping
                         "com.arri.camera.LensType",
                         "com.arri.camera.SceneName",
                         "com.arri.camera.TakeName",
-                    }).Any(metaDataField => metaData.additionalMetaData.ContainsKey(metaDataField)))
+                    }).Any(metaDataField => metaData.AdditionalMetadata.ContainsKey(metaDataField)))
             {
                 return true;
             }

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using BusinessLogic.Engine.MediaEngine;
-using BusinessLogic.Reports;
+using FenleNex.Win.SharedDependencies.HermesController.Metadata;
+using BusinessLogic.Interfaces;
 
-namespace BusinessLogic.Codecs.MetaDataMapping
+namespace BusinessLogic.MetadataMapping
 {
     /// <summary>
     /// Generic mapping shared by every clip, and the parent of the vendor mappers that read extra
@@ -11,32 +11,32 @@ namespace BusinessLogic.Codecs.MetaDataMapping
     /// </summary>
     public class MetaDataMappingBase
     {
-        public virtual Clip MapMetaData(MediaEngineMetaData metaData, Clip clip)
+        public virtual IClip MapMetaData(HermesClipMetadata metaData, IClip clip)
         {
             if (metaData != null)
             {
-                clip.Kind = MapParameter<string>(metaData.format);
-                clip.Duration = MapParameter<long>(metaData.duration.value);
+                clip.Kind = MapParameter<string>(metaData.Format);
+                clip.Duration = MapParameter<long>(metaData.Duration);
                 // The bit rate is divided by 8, so 80000000 becomes 10000000, which reads as bytes
                 // per unit of time.
-                clip.BitRate = MapParameter<long>(metaData.bitRate / 8);
-                if (metaData.videoStreams != null && metaData.videoStreams.Count > 0)
+                clip.BitRate = MapParameter<long>(metaData.BitRate / 8);
+                if (metaData.VideoTracks != null && metaData.VideoTracks.Count > 0)
                 {
-                    clip.Codec = MapParameter<string>(metaData.videoStreams[0].codec);
-                    clip.HorizontalResolution = MapParameter<long>(metaData.videoStreams[0].width);
-                    clip.VerticalResolution = MapParameter<long>(metaData.videoStreams[0].height);
+                    clip.Codec = MapParameter<string>(metaData.VideoTracks[0].Codec);
+                    clip.HorizontalResolution = MapParameter<long>(metaData.VideoTracks[0].Width);
+                    clip.VerticalResolution = MapParameter<long>(metaData.VideoTracks[0].Height);
                     // The pixel aspect ratio is written with a comma as the decimal sign whatever
                     // the culture, so 1.0 becomes "1,00:1".
-                    clip.AspectRatio = MapParameter<string>(metaData.videoStreams[0].sar.value.ToString("0.00").Replace('.', ',') + ":1");
-                    clip.FPS = MapParameter<double>(metaData.videoStreams[0].frameRate.value);
+                    clip.AspectRatio = MapParameter<string>(metaData.VideoTracks[0].SampleAspectRatio.ToString("0.00").Replace('.', ',') + ":1");
+                    clip.FPS = MapParameter<double>(metaData.VideoTracks[0].FrameRate);
                     // The frame count is the stream duration times the frame rate, so 10 at 25
                     // gives 250; Convert truncates or rounds a non-whole product to a long.
-                    clip.FrameCount = MapParameter<long>(metaData.videoStreams[0].duration.value*
-                                                   metaData.videoStreams[0].frameRate.value);
+                    clip.FrameCount = MapParameter<long>(metaData.VideoTracks[0].Duration*
+                                                   metaData.VideoTracks[0].FrameRate);
                 }
-                if(metaData.audioStreams != null)
+                if(metaData.AudioTracks != null)
                 {
-                    clip.AudioStreamCount = MapParameter<long>(metaData.audioStreams.Count);
+                    clip.AudioStreamCount = MapParameter<long>(metaData.AudioTracks.Count);
                 }
             }
             return clip;
@@ -45,7 +45,7 @@ namespace BusinessLogic.Codecs.MetaDataMapping
         /// <summary>
         /// The base never matches, so only a subclass that overrides this is chosen for MOV ProRes.
         /// </summary>
-        public virtual bool MatchesOnAdditionalMetadata(MediaEngineMetaData metaData)
+        public virtual bool MatchesOnAdditionalMetadata(HermesClipMetadata metaData)
         {
             return false; // The specific implementations should implement matching logic.
         }

@@ -1,12 +1,29 @@
 using System;
-using BusinessLogic.Engine.MediaEngine;
+using System.Collections.Generic;
+using FenleNex.Win.SharedDependencies.HermesController.Metadata;
+using BusinessLogic.Interfaces;
 using BusinessLogic.Reports;
 
-namespace BusinessLogic.Codecs.MetaDataMapping
+namespace BusinessLogic.MetadataMapping
 {
-    public class MetaDataMappings : MetaDataMappingBase
+    public class MetadataMapping : MetaDataMappingBase
     {
-        public override Clip MapMetaData(MediaEngineMetaData metaData, Clip clip)
+        /// <summary>
+        /// Maps the engine's metadata into the clip itself and returns it. With filterRaw the
+        /// camera and extended metadata of a RAW clip the licence does not cover are left empty.
+        /// </summary>
+        public IClip MapMetadata(HermesClipMetadata metaData, IClip clip, bool filterRaw)
+        {
+            clip = MapMetaData(metaData, clip);
+            if (filterRaw)
+            {
+                clip.CameraMetadata = new CameraMetadata();
+                clip.ExtendedMetadata = new Dictionary<string, object>();
+            }
+            return clip;
+        }
+
+        public override IClip MapMetaData(HermesClipMetadata metaData, IClip clip)
         {
             // The base pass runs first because the vendor checks below read the Kind and Codec it
             // sets.
@@ -60,7 +77,7 @@ namespace BusinessLogic.Codecs.MetaDataMapping
             // extracted dictionary, the same one a vendor mapper trimmed in place.
             if (metaData != null)
             {
-                clip.ExtendedMetadata = metaData.additionalMetaData;
+                clip.ExtendedMetadata = metaData.AdditionalMetadata;
             }
             return clip;
         }

@@ -1,26 +1,26 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BusinessLogic.Reports;
-using BusinessLogic.Engine.MediaEngine;
+using BusinessLogic.Interfaces;
+using FenleNex.Win.SharedDependencies.HermesController.Metadata;
 
-namespace BusinessLogic.Codecs.MetaDataMapping
+namespace BusinessLogic.MetadataMapping
 {
     public class Mxf_MetaDataMapping: MetaDataMappingBase
     {
-        public override Clip MapMetaData(MediaEngineMetaData metaData, Clip clip)
+        public override IClip MapMetaData(HermesClipMetadata metaData, IClip clip)
         {
             // Dictionary of metadata extracted from the file
             if (metaData != null)
             {
-                Dictionary<string, object> remainingMetadata = metaData.additionalMetaData;
+                Dictionary<string, object> remainingMetadata = metaData.AdditionalMetadata;
 
                 // Company and product are joined with a space and trimmed, so a missing part
                 // leaves no stray space.
-                clip.CameraMetaData.CameraName = MapParameter<string>($"{GetValueFromAdditionalMetaData(ref remainingMetadata, "company_name")} {GetValueFromAdditionalMetaData(ref remainingMetadata, "product_name")}".Trim());
-                clip.CameraMetaData.CameraSerialNumber = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "product_uid"));
-                clip.CameraMetaData.FirmwareVersion = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "product_version"));
-                clip.CameraMetaData.TimeCodeStart = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "timecode"));
+                clip.CameraMetadata.Model = MapParameter<string>($"{GetValueFromAdditionalMetaData(ref remainingMetadata, "company_name")} {GetValueFromAdditionalMetaData(ref remainingMetadata, "product_name")}".Trim());
+                clip.CameraMetadata.CameraSerialNumber = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "product_uid"));
+                clip.CameraMetadata.FirmwareVersion = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "product_version"));
+                clip.CameraMetadata.Timecode = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, "timecode"));
                 clip.ExtendedMetadata = remainingMetadata;
             }
 

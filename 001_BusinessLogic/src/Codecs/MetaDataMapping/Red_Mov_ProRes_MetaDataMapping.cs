@@ -1,8 +1,8 @@
-using BusinessLogic.Engine.MediaEngine;
-using BusinessLogic.Reports;
+using FenleNex.Win.SharedDependencies.HermesController.Metadata;
+using BusinessLogic.Interfaces;
 using System.Linq;
 
-namespace BusinessLogic.Codecs.MetaDataMapping
+namespace BusinessLogic.MetadataMapping
 {
     /// <summary>
     /// MetaData mapping for .Mov files.
@@ -13,21 +13,21 @@ namespace BusinessLogic.Codecs.MetaDataMapping
         /// Fills the same camera fields as the R3D mapping but from QuickTime-style keys; firmware
         /// revision and shutter angle have no key here and are left as they were.
         /// </summary>
-        public override Clip MapMetaData(MediaEngineMetaData metaData, Clip clip)
+        public override IClip MapMetaData(HermesClipMetadata metaData, IClip clip)
         {
             if (metaData != null)
             {
-                var additionalMetaData = metaData.additionalMetaData;
-                clip.CameraMetaData.CameraName              = MapParameter<string>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.CameraModelName"));
-                clip.CameraMetaData.CameraSerialNumber      = MapParameter<string>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.CameraSerialNumber"));
-                clip.CameraMetaData.FirmwareVersion         = MapParameter<string>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.FirmwareReleaseName"));
-                clip.CameraMetaData.LensInformation         = MapParameter<string>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.LensName"));
-                clip.CameraMetaData.TimeCodeStart           = MapParameter<string>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.AbsoluteTimecode"));
-                clip.CameraMetaData.ShutterSpeed            = MapParameter<double>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.ShutterSpeed"));
-                clip.CameraMetaData.WhiteBalance            = MapParameter<long>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.Kelvin"));
-                clip.CameraMetaData.ISO                     = MapParameter<long>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.ISO"));
+                var additionalMetaData = metaData.AdditionalMetadata;
+                clip.CameraMetadata.Model              = MapParameter<string>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.CameraModelName"));
+                clip.CameraMetadata.CameraSerialNumber      = MapParameter<string>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.CameraSerialNumber"));
+                clip.CameraMetadata.FirmwareVersion         = MapParameter<string>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.FirmwareReleaseName"));
+                clip.CameraMetadata.LensModel         = MapParameter<string>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.LensName"));
+                clip.CameraMetadata.Timecode           = MapParameter<string>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.AbsoluteTimecode"));
+                clip.CameraMetadata.ShutterFractions            = MapParameter<double>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.ShutterSpeed"));
+                clip.CameraMetadata.WhiteBalance            = MapParameter<long>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.Kelvin"));
+                clip.CameraMetadata.ISO                     = MapParameter<long>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.ISO"));
                 // double.MinValue marks a missing tint, since zero is a valid value.
-                clip.CameraMetaData.Tint                    = MapParameter<double>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.Tint"), double.MinValue);
+                clip.CameraMetadata.Tint                    = MapParameter<double>(GetValueFromAdditionalMetaData(ref additionalMetaData, "com.red.camera.Tint"), double.MinValue);
 
                 // Assigned after the lookups, which share this dictionary by ref.
                 clip.ExtendedMetadata                       = additionalMetaData;
@@ -39,10 +39,10 @@ namespace BusinessLogic.Codecs.MetaDataMapping
         /// A file counts as this maker's ProRes when any single one of these keys is present; all
         /// of them are not required. A null or empty dictionary never matches.
         /// </summary>
-        public override bool MatchesOnAdditionalMetadata(MediaEngineMetaData metaData)
+        public override bool MatchesOnAdditionalMetadata(HermesClipMetadata metaData)
         {
             // check if data has red key
-            return metaData?.additionalMetaData?.Count > 0 && new[]
+            return metaData?.AdditionalMetadata?.Count > 0 && new[]
                 {
                     "com.red.camera.CameraModelName",
                     "com.red.camera.CameraSerialNumber",
@@ -53,7 +53,7 @@ namespace BusinessLogic.Codecs.MetaDataMapping
                     "com.red.camera.Tint",
                     "com.red.camera.LensName",
                     "com.red.camera.AbsoluteTimecode"
-                }.Any(metaDataField => metaData.additionalMetaData.ContainsKey(metaDataField));
+                }.Any(metaDataField => metaData.AdditionalMetadata.ContainsKey(metaDataField));
         }
     }
 }
