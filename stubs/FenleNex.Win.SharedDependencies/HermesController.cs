@@ -127,6 +127,9 @@ namespace FenleNex.Win.SharedDependencies.HermesController
         public async Task<HermesProcessedClip> ProcessClip(HermesParsedClip clip, HermesClipSettings settings, IProgress<HermesProgress> progress, CancellationToken cancellationToken)
         {
             cancellationToken.ThrowIfCancellationRequested();
+            // The destination is made on every call, also when no stills go into it.
+            if (!string.IsNullOrEmpty(settings.DestinationFolderPath))
+                Directory.CreateDirectory(settings.DestinationFolderPath);
             var isRaw = RawFormats.ContainsKey(Path.GetExtension(clip.Path));
             var processed = new HermesProcessedClip();
 
@@ -207,16 +210,14 @@ namespace FenleNex.Win.SharedDependencies.HermesController
             }
         }
 
-        /// <summary>ThumbCount stills from ThumbOffset seconds to ThumbOffset before the end, evenly spaced.</summary>
+        /// <summary>ThumbCount stills evenly spaced between ThumbOffset seconds from the start and from the end.</summary>
         private static async Task<List<string>> WriteStills(HermesParsedClip clip, HermesClipMetadata metadata, HermesClipSettings settings,
             IProgress<HermesProgress> progress, CancellationToken cancellationToken)
         {
-            Directory.CreateDirectory(settings.DestinationFolderPath);
             var duration = metadata.VideoTracks.FirstOrDefault()?.Duration is double d && d > 0 ? d : metadata.Duration;
-            // Half a frame before the end, so the last seek still finds a frame.
-            var last = Math.Max(0, duration - 0.5 / Math.Max(metadata.VideoTracks.FirstOrDefault()?.FrameRate ?? 25, 1));
-            var offset = 2 * settings.ThumbOffset < last ? settings.ThumbOffset : 0;
-            var step = settings.ThumbCount > 1 ? (last - 2 * offset) / (settings.ThumbCount - 1) : 0;
+            var offset = 2 * settings.ThumbOffset < duration ? settings.ThumbOffset : 0;
+            // Each still starts an equal part of the clip, so none falls on its very end.
+            var step = (duration - 2 * offset) / settings.ThumbCount;
 
             var filter = $"scale={settings.ThumbSize}:-2";
             if (settings.Rec709ColorConversion)
