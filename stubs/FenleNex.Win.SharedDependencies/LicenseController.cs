@@ -91,7 +91,7 @@ namespace FenleNex.Win.SharedDependencies.LicenseController.License
             RollbackVersion = new VersionInformation { Version = new Version(0, 0) }
         };
 
-        public ValidationRule ProductKeyValidation { get; } = new ProductKeyValidationRule();
+        public ValidationRule ProductKeyValidation => new ProductKeyValidationRule();
 
         /// <summary>Set by the window to show the current error; returns whether it was shown.</summary>
         public Func<DependencyObject, string, bool> ShowLicenseError { get; set; } = (owner, productKey) => false;
