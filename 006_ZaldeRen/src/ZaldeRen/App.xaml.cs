@@ -196,6 +196,7 @@ namespace ZaldeRen
                 // instance runs without a window.
                 if (CommandAutomationProvider.Instance.ProcessCommands())
                 {
+                    SettingProvider.Instance.SetupUpdateController(UIDefines.ZalderenLogo);
                     MainWindow mainWindow = new();
                     CommandAutomationProvider.Instance.Owner = mainWindow;
                     mainWindow.Show();
@@ -264,7 +265,7 @@ namespace ZaldeRen
         {
             ProcessStartInfo startInfo = new()
             {
-                FileName = Environment.ProcessPath,
+                FileName = Process.GetCurrentProcess().MainModule.FileName,
                 Arguments = "restart"
             };
             // The new process gets "restart", which makes it poll for the mutex until this process

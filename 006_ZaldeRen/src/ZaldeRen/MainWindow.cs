@@ -1,7 +1,6 @@
 using BusinessLogic;
 using ZaldeRen.Dialogs;
 using Localization;
-using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using QuickConverter;
 using Settings;
 using FenleNex.Win.SharedDependencies.LicenseController.License;
@@ -34,9 +33,32 @@ using System.Windows.Threading;
 
 namespace ZaldeRen
 {
-    public partial class MainWindow : Window
+    public partial class MainWindow : Window, INotifyPropertyChanged
     {
         private static readonly log4net.ILog m_Logger = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+
+        /// <summary>
+        /// Joins the window to the report engine, the alerts, the settings, the licence and the
+        /// ribbon; the licence itself is checked once the window has loaded.
+        /// </summary>
+        public MainWindow()
+        {
+            InitializeComponent();
+            DataContext = this;
+
+            ReportEngineProvider.Instance.IReportEngine.PropertyChanged += IZalderenEngine_PropertyChanged;
+            ReportEngineProvider.Instance.IReportEngine.UserAlertEvent += IZalderenEngine_UserAlertEvent;
+            DropZoneSource.NodeItemsControl.ItemsSource = ReportEngineProvider.Instance.IReportEngine.SourceNodes;
+
+            BusinessLogic.Alert.AlertProvider.Instance.AlertEvent += BusinessLogic_AlertEvent;
+            BusinessLogic.Alert.AlertProvider.Instance.ActionEvent += BusinessLogic_ActionEvent;
+            SettingProvider.Instance.PropertyChanged += SettingProvider_PropertyChanged;
+            LicenseController.Instance.LicenseChangedEvent += LicenseController_LicenseChangedEvent;
+
+            RibbonVM = new RibbonViewModel();
+            RibbonVM.ButtonClicked += Ribbon_ButtonClicked;
+            InitializeRibbon();
+        }
 
         #region ControlKeyPressed
         /// <summary>
@@ -78,11 +100,11 @@ namespace ZaldeRen
         {
             if (LicenseController.Instance.LicenseInformation.Pro)
             {
-                SettingProvider.Instance.LicenseType = LicenseType.Pro;
+                SettingProvider.Instance.LicenseType = LicenseType.PRO;
             }
             else
             {
-                SettingProvider.Instance.LicenseType = LicenseType.Lite;
+                SettingProvider.Instance.LicenseType = LicenseType.STANDARD;
             }
 
             if (LicenseController.Instance.LicenseInformation.LicenseState.In(LicenseState.Valid))
@@ -141,7 +163,7 @@ namespace ZaldeRen
         {
             // The user is asked only while the engine is Analysing or Processing; in any other
             // state the app quits at once. Any answer other than Yes leaves everything running.
-            if (BusinessLogic.ReportEngineProvider.Instance.IReportEngine.State.In(BusinessLogic.Interfaces.ProcessingState.Analysing, BusinessLogic.Interfaces.ProcessingState.Processing))
+            if (BusinessLogic.ReportEngineProvider.Instance.IReportEngine.State.In(BusinessLogic.Interfaces.ProcessingState.INDEXING, BusinessLogic.Interfaces.ProcessingState.PROCESSING_MEDIA))
             {
                 var messageBoxResult = AlertDialog.ShowDialog(this, string.Format(Zalderen.AlertQuitTitle, "ZaldeRen"),
                     string.Format(Zalderen.AlertQuitDescription, "ZaldeRen"), MessageBoxButton.YesNo, null);
@@ -185,7 +207,7 @@ namespace ZaldeRen
         {
             // Only Failed and Canceled jobs are skipped. Every other status, including jobs that
             // already finished, gets Cancel().
-            foreach (var job in ReportEngineProvider.Instance.IReportEngine.JobList.Where(job => !job.Status.In(BusinessLogic.Interfaces.JobStatus.Failed, BusinessLogic.Interfaces.JobStatus.Canceled)))
+            foreach (var job in ReportEngineProvider.Instance.IReportEngine.JobList.Where(job => !job.Status.In(BusinessLogic.Interfaces.JobStatus.FAILED, BusinessLogic.Interfaces.JobStatus.CANCELED)))
             {
                 job.Cancel();
             }
@@ -194,7 +216,7 @@ namespace ZaldeRen
             // checking every 100 ms (about 50 checks). When time runs out the quit goes ahead
             // anyway.
             var sw = Stopwatch.StartNew();
-            while (sw.ElapsedMilliseconds < 5000 && ReportEngineProvider.Instance.IReportEngine.State.In(BusinessLogic.Interfaces.ProcessingState.Analysing, BusinessLogic.Interfaces.ProcessingState.Processing))
+            while (sw.ElapsedMilliseconds < 5000 && ReportEngineProvider.Instance.IReportEngine.State.In(BusinessLogic.Interfaces.ProcessingState.INDEXING, BusinessLogic.Interfaces.ProcessingState.PROCESSING_MEDIA))
             {
                 // Nothing ever signals this event, so WaitOne only acts as a 100 ms pause, and the
                 // calling thread is blocked for the whole wait.
@@ -211,7 +233,7 @@ namespace ZaldeRen
                 // When restarting, a new process of the same executable is started with the
                 // argument "restart" before this one shuts down.
                 Process p = new Process();
-                p.StartInfo.FileName = Environment.ProcessPath;
+                p.StartInfo.FileName = Process.GetCurrentProcess().MainModule.FileName;
                 p.StartInfo.Arguments = "restart";
                 p.Start();
             }
@@ -400,7 +422,7 @@ namespace ZaldeRen
         {
             // New Report clears the nodes only while the engine is Idle; in any other state the
             // command does nothing.
-            if (BusinessLogic.ReportEngineProvider.Instance.IReportEngine.State == BusinessLogic.Interfaces.ProcessingState.Idle)
+            if (BusinessLogic.ReportEngineProvider.Instance.IReportEngine.State == BusinessLogic.Interfaces.ProcessingState.IDLE)
             {
                 BusinessLogic.ReportEngineProvider.Instance.IReportEngine.ClearNodes();
             }
@@ -408,7 +430,7 @@ namespace ZaldeRen
 
         private void CommandBinding_CtrlN(object sender, ExecutedRoutedEventArgs e)
         {
-            if (BusinessLogic.ReportEngineProvider.Instance.IReportEngine.State == BusinessLogic.Interfaces.ProcessingState.Idle)
+            if (BusinessLogic.ReportEngineProvider.Instance.IReportEngine.State == BusinessLogic.Interfaces.ProcessingState.IDLE)
             {
                 BusinessLogic.ReportEngineProvider.Instance.IReportEngine.ClearNodes();
             }

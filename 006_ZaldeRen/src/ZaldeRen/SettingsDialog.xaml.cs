@@ -355,7 +355,7 @@ namespace ZaldeRen
                     // The copy always has the fixed base name plus the source extension, so a new
                     // logo with the same extension overwrites the old one. A different extension
                     // leaves the old file behind, while the setting points only at the new one.
-                    File.Copy(selectedFolder[0], Path.Join(SettingProvider.Instance.ApplicationDataFolder, "ProjectLogo" + Path.GetExtension(selectedFolder[0])), true);
+                    File.Copy(selectedFolder[0], Path.Combine(SettingProvider.Instance.ApplicationDataFolder, "ProjectLogo" + Path.GetExtension(selectedFolder[0])), true);
                     SettingProvider.Instance.GetSetting("Project").SetValue("ProjectLogo" + Path.GetExtension(selectedFolder[0]), "Logo");
                     NotifyPropertyChanged("ProjectLogo");
                 }
@@ -835,7 +835,7 @@ namespace ZaldeRen
                 SetLicenseInformation();
                 SettingProvider.Instance.CheckingLicense = false;
 
-                if (LicenseController.Instance.LicenseInformation.Error != LicenseError.NONE)
+                if (LicenseController.Instance.LicenseInformation.Error != LicenseError.NoError)
                 {
                     LicenseController.Instance.ShowLicenseError(this, productKey);
                 }
@@ -889,7 +889,7 @@ namespace ZaldeRen
                         SettingProvider.Instance.LicenseState = LicenseState.INACTIVE;
                 }
 
-                if (LicenseController.Instance.LicenseInformation.Error != LicenseError.NONE)
+                if (LicenseController.Instance.LicenseInformation.Error != LicenseError.NoError)
                 {
                     // The user is informed regardless of what happened in LicenseController
                     LicenseController.Instance.ShowLicenseError(this, string.Empty);

@@ -2,10 +2,8 @@ using BusinessLogic;
 using BusinessLogic.Interfaces;
 using Localization;
 using log4net;
-using ZaldeRen.Tabs;
 using Sentry;
 using Settings.Interfaces;
-using Settings.Implementation;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -15,10 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using FenleNexControls;
-using ZaldeRen.NodeManagement;
-using ZaldeRen.TaggingTypeProvider;
-using FenleNex.UIComponents;
 using System.Windows.Threading;
 using static log4net.Appender.RollingFileAppender;
 using Application = System.Windows.Application;
@@ -200,7 +194,7 @@ namespace FenleNex.Controls
             if (DataContext == BindingOperations.DisconnectedSource) return;
 
             INode node = this.DataContext as INode;
-            if (node.ProcessingState == NodeProcessingState.Scanning)
+            if (node.ProcessingState == NodeProcessingState.INDEXING)
             {
                 NodeInfo = Zalderen.NodeSearchingClips;
             }           
@@ -217,7 +211,7 @@ namespace FenleNex.Controls
                 NodeInfo = string.Format(Zalderen.NodeMultipleClipsFound, node.Report.Folders.Sum(f => f.Media.Count));
             }
 
-            EllipsisVisible = (node.ProcessingState == NodeProcessingState.Scanning);
+            EllipsisVisible = (node.ProcessingState == NodeProcessingState.INDEXING);
         }
 
         #endregion

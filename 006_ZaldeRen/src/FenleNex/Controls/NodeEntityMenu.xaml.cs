@@ -1,6 +1,5 @@
 using BusinessLogic;
 using BusinessLogic.Interfaces;
-using ZaldeRen.Tabs;
 using ZaldeRen.UiUtils;
 using System;
 using System.Windows;

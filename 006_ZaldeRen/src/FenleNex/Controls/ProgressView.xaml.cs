@@ -74,7 +74,7 @@ namespace FenleNex.Controls
             if (ReportEngineProvider.Instance.IReportEngine.JobList.Count == 1)
             {
                 // While stitching, the PDF-creation text replaces the percentage.
-                ProgressDescription = ReportEngineProvider.Instance.IReportEngine.State == ProcessingState.Stitching
+                ProgressDescription = ReportEngineProvider.Instance.IReportEngine.State == ProcessingState.PDF_CREATION
                     ? Localization.Zalderen.ReportPDFCreation
                     : String.Format(Localization.Zalderen.SingleReportProgress, 
                         ReportEngineProvider.Instance.IReportEngine.Progress);
@@ -89,10 +89,10 @@ namespace FenleNex.Controls
                         Localization.Zalderen.MultipleReportsProgress,
                         ReportEngineProvider.Instance.IReportEngine.JobList.IndexOf(
                             ReportEngineProvider.Instance.IReportEngine.JobList.FirstOrDefault(job => 
-                                job.Status.In(JobStatus.Processing, JobStatus.Waiting))) + 
+                                job.Status.In(JobStatus.PROCESSING_MEDIA, JobStatus.NEW))) + 
                         1,
                         ReportEngineProvider.Instance.IReportEngine.JobList.Count,
-                        ReportEngineProvider.Instance.IReportEngine.State == ProcessingState.Stitching
+                        ReportEngineProvider.Instance.IReportEngine.State == ProcessingState.PDF_CREATION
                             ? Localization.Zalderen.ReportPDFCreation
                             : String.Format(Localization.Zalderen.ReportProgress, 
                                 ReportEngineProvider.Instance.IReportEngine.Progress)

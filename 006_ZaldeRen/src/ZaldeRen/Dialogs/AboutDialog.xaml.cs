@@ -1,5 +1,4 @@
 using System.Windows;
-using FenleNex.Win.SharedDependencies.Resources;
 using Settings;
 using Localization;
 using FenleNex.Win.SharedDependencies.Utilities.FileSystem;

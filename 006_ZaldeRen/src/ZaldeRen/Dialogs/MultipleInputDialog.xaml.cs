@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ZaldeRen.ALVATRO_Ontology;
 using System.Linq;
 
 namespace ZaldeRen.Dialogs

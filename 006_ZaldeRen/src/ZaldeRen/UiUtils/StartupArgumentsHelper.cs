@@ -4,7 +4,6 @@ using ZaldeRen.ViewModels;
 using log4net;
 using Localization;
 using FenleNex.Win.SharedDependencies.Utilities.Collection;
-using FenleNex.Win.SharedDependencies.Utilities.Dialog;
 using FenleNex.Win.SharedDependencies.Utilities.FileSystem;
 using System.Reflection;
 

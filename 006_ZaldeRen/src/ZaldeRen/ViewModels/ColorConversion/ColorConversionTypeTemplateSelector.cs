@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ZaldeRen.ViewModels;
 using ZaldeRen.ViewModels.ColorConversion;
-using ZaldeRen.ViewModels.FrameExtraction;
 
 namespace ZaldeRen.ViewModels.ColorConversion
 {
