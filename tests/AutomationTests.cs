@@ -40,13 +40,6 @@ namespace ZaldeRen.Tests
             SettingProvider.Instance.LicenseState = LicenseState.NO_VALID_LICENSE;
         }
 
-        private static void WaitFor(Func<bool> condition, int seconds = 20)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(seconds))
-                Thread.Sleep(50);
-            Assert.True(condition(), "timed out");
-        }
 
         [Fact]
         public void CreateCommandFillsWhatTheUrlLeavesOutFromSettingsAndWaitsForTheWindow()
@@ -101,7 +94,7 @@ namespace ZaldeRen.Tests
             Automation.AddCommands("zalderen://activate?key=ABCD-EFGH-IJKL");
             Automation.ProcessCommands();
 
-            WaitFor(() => shownFor != null);
+            MediaFixture.WaitFor(() => shownFor != null);
             Assert.Equal("ABCD-EFGH-IJKL", shownFor);
             Assert.NotEqual(LicenseError.NoError, LicenseController.Instance.LicenseInformation.Error);
             Assert.Equal(LicenseState.NO_VALID_LICENSE, LicenseController.Instance.LicenseInformation.LicenseState);
@@ -113,7 +106,7 @@ namespace ZaldeRen.Tests
         {
             Assert.NotNull(Automation);
             CommandAutomationProvider.SendArgumentsToRunningInstance("zalderen://create?source=/from/second&name=Piped");
-            WaitFor(() => m_Created.Count == 1);
+            MediaFixture.WaitFor(() => m_Created.Count == 1);
             Assert.Equal("Piped", m_Created.Single()[2]);
         }
 
@@ -125,7 +118,7 @@ namespace ZaldeRen.Tests
             Automation.AddCommands("zalderen://create-from-explorer?source=/card/A002");
             Automation.ProcessCommands();
 
-            WaitFor(() => m_Created.Count == 1);
+            MediaFixture.WaitFor(() => m_Created.Count == 1);
             Thread.Sleep(700);
             Assert.Equal(new[] { "/card/A001", "/card/A002" }, m_Created.Single());
         }
@@ -145,7 +138,7 @@ namespace ZaldeRen.Tests
             SettingProvider.Instance.GetSetting("EventScript").SetValue(true, "AllowScripting");
             EventLogsProvider.Instance.ReportCreated(true, new[] { "/card" }, "/r/report.html", "/r/report.pdf");
 
-            WaitFor(() => File.Exists(script + ".out"));
+            MediaFixture.WaitFor(() => File.Exists(script + ".out"));
             var received = JObject.Parse(File.ReadAllLines(script + ".out").Single());
             Assert.Equal("/card", (string)received["ReportCreated_sourcePaths"].Single());
             Assert.Equal("/r/report.html", (string)received["ReportCreated_htmlPath"]);

@@ -52,9 +52,18 @@ namespace ZaldeRen.Tests
             return path;
         }
 
+        /// <summary>Waits until the condition holds, failing the test after the timeout.</summary>
+        public static void WaitFor(Func<bool> condition, int seconds = 60)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(seconds))
+                System.Threading.Thread.Sleep(50);
+            Xunit.Assert.True(condition(), "timed out");
+        }
+
         public void Dispose()
         {
-            try { if (Environment.GetEnvironmentVariable("KEEP") == null) Directory.Delete(Root, true); } catch (IOException) { }
+            try { Directory.Delete(Root, true); } catch (IOException) { }
         }
     }
 }

@@ -22,13 +22,6 @@ namespace ZaldeRen.Tests
             Engine.Cancel();
         }
 
-        private static void WaitFor(Func<bool> condition, int seconds = 60)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(seconds))
-                Thread.Sleep(100);
-            Assert.True(condition(), "timed out");
-        }
 
         [Fact]
         public void CreateReportWritesDataJsonStillsAndHtml()
@@ -41,7 +34,7 @@ namespace ZaldeRen.Tests
             m_Media.MakeClip(card, "A002.mov");
 
             Engine.AddReportCreationJob(new[] { card }, reports, "Day 1", "First day");
-            WaitFor(() => Engine.State == ProcessingState.FINISHED, 120);
+            MediaFixture.WaitFor(() => Engine.State == ProcessingState.FINISHED, 120);
 
             var reportFolder = Directory.GetDirectories(Path.Combine(reports, "Reports - HTML", "Report Data")).Single();
             Assert.True(Directory.Exists(Path.Combine(reports, "Reports - PDF")));
@@ -78,13 +71,13 @@ namespace ZaldeRen.Tests
             Assert.False(Engine.IsDropAllowed(new[] { Path.Combine(card, "notes.txt") }));
 
             Engine.DropItem(new[] { card });
-            WaitFor(() => Engine.State == ProcessingState.INDEXED_MEDIAFOUND);
+            MediaFixture.WaitFor(() => Engine.State == ProcessingState.INDEXED_MEDIAFOUND);
             var node = Engine.SourceNodes.Single();
             Assert.Equal(2, node.Report.Folders.Sum(folder => folder.Media.Count));
             Assert.Equal(2, node.Report.Folders.Count);
 
             Engine.DropItem(new[] { empty });
-            WaitFor(() => Engine.State == ProcessingState.INDEXED_NOMEDIAFOUND);
+            MediaFixture.WaitFor(() => Engine.State == ProcessingState.INDEXED_NOMEDIAFOUND);
 
             Engine.DropItem(new[] { Path.Combine(card, "notes.txt") });
             Assert.Empty(Engine.SourceNodes);
@@ -103,11 +96,11 @@ namespace ZaldeRen.Tests
             File.WriteAllText(Path.Combine(red, "A001_C001_0101AB_002.R3D"), "part 2");
 
             Engine.DropItem(new[] { card });
-            WaitFor(() => Engine.State == ProcessingState.INDEXED_MEDIAFOUND);
+            MediaFixture.WaitFor(() => Engine.State == ProcessingState.INDEXED_MEDIAFOUND);
             Assert.Equal(5, Engine.SourceNodes.Single().Report.Summary.ClipCount);
 
             Engine.DropItem(new[] { red });
-            WaitFor(() => Engine.State == ProcessingState.INDEXED_MEDIAFOUND);
+            MediaFixture.WaitFor(() => Engine.State == ProcessingState.INDEXED_MEDIAFOUND);
             var clip = Engine.SourceNodes.Single().Report.Folders.Single().Media.Single();
             Assert.Equal("A001_C001_0101AB", clip.ClipName);
             Assert.Equal(12, clip.Size);
@@ -123,7 +116,7 @@ namespace ZaldeRen.Tests
             Assert.False(SettingProvider.Instance.AllowProOption);
 
             Engine.AddReportCreationJob(new[] { red }, reports, "Raw", "");
-            WaitFor(() => Engine.State == ProcessingState.FINISHED, 120);
+            MediaFixture.WaitFor(() => Engine.State == ProcessingState.FINISHED, 120);
 
             Assert.True(Engine.ReportContainsFilteredRawClips);
             var data = JObject.Parse(File.ReadAllText(Directory.GetFiles(reports, "data.json", SearchOption.AllDirectories).Single()));
@@ -144,12 +137,12 @@ namespace ZaldeRen.Tests
                 m_Media.MakeClip(card, $"C00{i}.mov");
 
             Engine.AddReportCreationJob(new[] { card }, reports, "Canceled", "");
-            WaitFor(() => Engine.State == ProcessingState.PROCESSING_MEDIA && Directory.GetDirectories(Path.Combine(reports, "Reports - HTML", "Report Data")).Any());
+            MediaFixture.WaitFor(() => Engine.State == ProcessingState.PROCESSING_MEDIA && Directory.GetDirectories(Path.Combine(reports, "Reports - HTML", "Report Data")).Any());
             Engine.Cancel();
 
             Assert.Equal(ProcessingState.IDLE, Engine.State);
             Assert.Empty(Engine.JobList);
-            WaitFor(() => !Directory.GetDirectories(Path.Combine(reports, "Reports - HTML", "Report Data")).Any());
+            MediaFixture.WaitFor(() => !Directory.GetDirectories(Path.Combine(reports, "Reports - HTML", "Report Data")).Any());
 
             Engine.DropItem(new[] { card });
             Assert.Single(Engine.SourceNodes);
@@ -173,7 +166,7 @@ namespace ZaldeRen.Tests
             try
             {
                 Engine.AddReportCreationJob(new[] { card }, null, "Nowhere", "");
-                WaitFor(() => alertTitle != null);
+                MediaFixture.WaitFor(() => alertTitle != null);
             }
             finally
             {
