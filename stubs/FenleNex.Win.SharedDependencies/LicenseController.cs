@@ -53,6 +53,7 @@ namespace FenleNex.Win.SharedDependencies.LicenseController.License.Types
         public string DownloadUrl { get; set; }
     }
 
+    /// <summary>The versions the licence allows; a refusing server names none, so they stay 0.0.</summary>
     public class AllowedVersion
     {
         public Version RunningVersion { get; set; }
@@ -86,7 +87,7 @@ namespace FenleNex.Win.SharedDependencies.LicenseController.License
 
         public AllowedVersion AllowedVersion { get; } = new AllowedVersion
         {
-            RunningVersion = new Version(0, 0),
+            RunningVersion = (System.Reflection.Assembly.GetEntryAssembly() ?? System.Reflection.Assembly.GetExecutingAssembly()).GetName().Version,
             LatestVersion = new VersionInformation { Version = new Version(0, 0) },
             RollbackVersion = new VersionInformation { Version = new Version(0, 0) }
         };
