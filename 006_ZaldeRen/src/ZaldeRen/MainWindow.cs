@@ -161,7 +161,7 @@ namespace ZaldeRen
 
         public void CloseApplication(bool restart = false)
         {
-            // The user is asked only while the engine is Analysing or Processing; in any other
+            // The user is asked only while the engine is INDEXING or PROCESSING_MEDIA; in any other
             // state the app quits at once. Any answer other than Yes leaves everything running.
             if (BusinessLogic.ReportEngineProvider.Instance.IReportEngine.State.In(BusinessLogic.Interfaces.ProcessingState.INDEXING, BusinessLogic.Interfaces.ProcessingState.PROCESSING_MEDIA))
             {
@@ -212,7 +212,7 @@ namespace ZaldeRen
                 job.Cancel();
             }
 
-            // After cancelling, wait at most 5000 ms for the engine to leave Analysing/Processing,
+            // After cancelling, wait at most 5000 ms for the engine to leave INDEXING/PROCESSING_MEDIA,
             // checking every 100 ms (about 50 checks). When time runs out the quit goes ahead
             // anyway.
             var sw = Stopwatch.StartNew();

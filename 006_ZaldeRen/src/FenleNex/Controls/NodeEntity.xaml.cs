@@ -185,7 +185,7 @@ namespace FenleNex.Controls
 
         #region Protected Methods
         /// <summary>
-        /// Scanning takes priority over clip counts. Counts are summed over every folder, so
+        /// Indexing takes priority over clip counts. Counts are summed over every folder, so
         /// folders holding 2 and 3 clips give the multiple-clips text formatted with 5. The
         /// ellipsis shows only while scanning.
         /// </summary>
