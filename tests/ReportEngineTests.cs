@@ -58,6 +58,29 @@ namespace ZaldeRen.Tests
         }
     
         [Fact]
+        public void ClipsOfTheSameNameKeepTheirOwnStillsAndAFileReachedTwiceCountsOnce()
+        {
+            var reports = m_Media.ResetSettings();
+            SettingProvider.Instance.GetSetting("Settings").SetValue(false, "GroupReports");
+            var cards = m_Media.NewFolder("cards");
+            var cardA = m_Media.MakeClip(Directory.CreateDirectory(Path.Combine(cards, "A")).FullName, "C0001.mov", 1);
+            var cardB = m_Media.MakeClip(Directory.CreateDirectory(Path.Combine(cards, "B")).FullName, "C0001.mov", 1);
+
+            Engine.AddReportCreationJob(new[] { cards, Path.GetDirectoryName(cardB) }, reports, "Two cards", "");
+            MediaFixture.WaitFor(() => Engine.State == ProcessingState.FINISHED, 120);
+
+            var dataJson = Directory.GetFiles(reports, "data.json", SearchOption.AllDirectories).Single();
+            var data = JObject.Parse(File.ReadAllText(dataJson));
+            Assert.Equal(2, (long)data["summary"]["clipCount"]);
+            Assert.Equal(new FileInfo(cardA).Length + new FileInfo(cardB).Length, (long)data["summary"]["size"]);
+            var clips = data["folders"].SelectMany(folder => folder["media"]).ToList();
+            Assert.Equal(new[] { "C0001", "C0001" }, clips.Select(clip => (string)clip["clipName"]));
+            var stills = clips.SelectMany(clip => clip["stills"]).Select(still => (string)still).ToList();
+            Assert.Equal(6, stills.Distinct().Count());
+            Assert.All(stills, still => Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(dataJson), "..", Uri.UnescapeDataString(still.Substring(2))))));
+        }
+
+        [Fact]
         public void DropIndexesFoldersAndRefusesFilesOutsideTheWhitelist()
         {
             m_Media.ResetSettings();

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -62,11 +63,9 @@ namespace FenleNex.Win.SharedDependencies.HermesController.Metadata
         public bool IsRAW { get; set; }
     }
 
+    /// <summary>One audio stream of the clip; the report counts them.</summary>
     public class HermesAudioTrack
     {
-        public string Codec { get; set; }
-        public int SampleRate { get; set; }
-        public int Channels { get; set; }
     }
 
     public class HermesClipMetadata
@@ -139,7 +138,9 @@ namespace FenleNex.Win.SharedDependencies.HermesController
             if (settings.ThumbCount > 0 && !isRaw)
             {
                 processed.Stills = await WriteStills(clip, processed.Metadata, settings, progress, cancellationToken);
-                progress?.Report(new HermesProgress { ClipCompleted = true, ClipPath = clip.Path });
+                // A clip without stills is counted by the caller.
+                if (processed.Stills.Count > 0)
+                    progress?.Report(new HermesProgress { ClipCompleted = true, ClipPath = clip.Path });
             }
 
             if (!settings.ExtractMetadata)
@@ -180,12 +181,7 @@ namespace FenleNex.Win.SharedDependencies.HermesController
                 }
                 else if ((string)stream["codec_type"] == "audio")
                 {
-                    metadata.AudioTracks.Add(new HermesAudioTrack
-                    {
-                        Codec = ((string)stream["codec_name"])?.ToUpperInvariant(),
-                        SampleRate = (int)ToDouble(stream["sample_rate"]),
-                        Channels = (int?)stream["channels"] ?? 0
-                    });
+                    metadata.AudioTracks.Add(new HermesAudioTrack());
                 }
             }
 
@@ -225,10 +221,12 @@ namespace FenleNex.Win.SharedDependencies.HermesController
             if (!string.IsNullOrEmpty(settings.LutFilePath) && File.Exists(settings.LutFilePath) && Path.GetExtension(settings.LutFilePath).Equals(".cube", StringComparison.OrdinalIgnoreCase))
                 filter += $",lut3d=file='{settings.LutFilePath.Replace("\\", "/").Replace(":", "\\:").Replace("'", "\\'")}'";
 
+            // Cards repeat clip names, so the names of the stills also carry a hash of the clip's path.
+            var pathHash = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(clip.Path)), 0, 4).Replace("-", string.Empty);
             var stills = new List<string>();
             for (var i = 0; i < settings.ThumbCount; i++)
             {
-                var still = Path.Combine(settings.DestinationFolderPath, $"{clip.Name}_{i + 1:00}.jpg");
+                var still = Path.Combine(settings.DestinationFolderPath, $"{clip.Name}_{pathHash}_{i + 1:00}.jpg");
                 var position = (offset + i * step).ToString("0.###", CultureInfo.InvariantCulture);
                 if (await CliHelper.StartProcessAsync("ffmpeg", $"-v error -y -ss {position} -i \"{clip.Path}\" -frames:v 1 -vf \"{filter}\" \"{still}\"",
                         settings.DestinationFolderPath, ProcessTimeout, null, null, cancellationToken) && File.Exists(still))

@@ -34,10 +34,7 @@ namespace FenleNex.Win.SharedDependencies.UpdateController.UI.WPF
         public WPFUpdateUIFactory(string applicationName, BitmapImage applicationLogo)
         {
             _applicationName = applicationName;
-            ApplicationLogo = applicationLogo;
         }
-
-        public BitmapImage ApplicationLogo { get; }
 
         public void ShowMessage(string message)
         {

@@ -8,8 +8,6 @@ namespace QuickConverter
     {
         private static readonly HashSet<string> Namespaces = new HashSet<string>();
 
-        public static IReadOnlyCollection<string> RegisteredNamespaces => Namespaces;
-
         /// <summary>Lets expressions use the types of the given type's namespace.</summary>
         public static void AddNamespace(Type type)
         {

@@ -7,7 +7,7 @@ using System.Windows;
 
 namespace Microsoft.WindowsAPICodePack.Dialogs
 {
-    public enum CommonFileDialogResult { None, Ok, Cancel }
+    public enum CommonFileDialogResult { Ok, Cancel }
 
     public class CommonFileDialogFilter
     {
@@ -17,8 +17,8 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
             ExtensionList = extensionList;
         }
 
-        public string DisplayName { get; }
-        public string ExtensionList { get; }
+        private string DisplayName { get; }
+        private string ExtensionList { get; }
 
         public override string ToString() => $"{DisplayName} ({ExtensionList})|{ExtensionList}";
     }

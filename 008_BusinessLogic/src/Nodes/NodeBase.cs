@@ -81,7 +81,8 @@ namespace BusinessLogic.Nodes
 
         /// <summary>
         /// Rebuilds Report from the paths; clipLimit caps the clips (-1: all). The state ends in
-        /// INDEXED also when indexing is cancelled, with the report as it was.
+        /// INDEXED also when indexing is cancelled, with the report as it was. It gets there
+        /// without the calling thread, which may be waiting for it (CreateReport).
         /// </summary>
         public async Task IndexPaths(int clipLimit)
         {
@@ -90,7 +91,7 @@ namespace BusinessLogic.Nodes
             ProcessingState = NodeProcessingState.INDEXING;
             try
             {
-                Report = await Task.Run(() => Index(clipLimit, cancellationToken), cancellationToken);
+                Report = await Task.Run(() => Index(clipLimit, cancellationToken), cancellationToken).ConfigureAwait(false);
             }
             catch (OperationCanceledException)
             {
@@ -111,7 +112,9 @@ namespace BusinessLogic.Nodes
         {
             var report = new Report();
             var filters = IndexingLogic.GetWhiteListFilters();
+            // A folder dropped with one of its sub folders or files reaches those files twice; each counts once.
             var mediaFiles = Paths.SelectMany(path => FileFolderHelper.IsFolder(path) ? FilesBelow(path, cancellationToken) : new[] { path })
+                .Distinct(StringComparer.OrdinalIgnoreCase)
                 .Where(file => FileFolderHelper.IsFile(file) && IndexingLogic.PassesWhiteListFilter(file, true, filters));
 
             foreach (var directory in mediaFiles.GroupBy(Path.GetDirectoryName).OrderBy(directory => directory.Key))
