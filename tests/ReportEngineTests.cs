@@ -107,6 +107,31 @@ namespace ZaldeRen.Tests
             Assert.Equal(ProcessingState.IDLE, Engine.State);
         }
 
+        /// <summary>The context of a UI thread that is waiting: what is posted to it does not run.</summary>
+        private class WaitingThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+            }
+        }
+
+        [Fact]
+        public void IndexingReachesIndexedWhileTheThreadThatStartedItWaits()
+        {
+            m_Media.ResetSettings();
+            var card = m_Media.NewFolder("card");
+            m_Media.MakeClip(card, "E001.mov", 0.2);
+            var node = new BusinessLogic.Nodes.FolderNode(card);
+
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WaitingThreadContext());
+            node.IndexPaths(-1);
+            SynchronizationContext.SetSynchronizationContext(previous);
+
+            MediaFixture.WaitFor(() => node.ProcessingState == NodeProcessingState.INDEXED, 30);
+            Assert.Equal(1, node.Report.Summary.ClipCount);
+        }
+
         [Fact]
         public void IndexingStopsAtTheClipLimitAndJoinsTheNumberedPartsOfATake()
         {

@@ -192,6 +192,8 @@ namespace ZaldeRen
                 m_Logger.Info("Starting new Zalderen instance " + (e.Args.Length == 0 ? "without arguments" : "with arguments: " + arguments));
 
                 CommandAutomationProvider.Instance.AddCommands(arguments);
+                // A path given on the command line is dropped once the window has loaded.
+                UiUtils.StartupArgumentsHelper.StartupArguments = arguments;
                 // The main window only opens when command processing returns true; otherwise this
                 // instance runs without a window.
                 if (CommandAutomationProvider.Instance.ProcessCommands())

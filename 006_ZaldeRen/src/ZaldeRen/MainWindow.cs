@@ -353,6 +353,7 @@ namespace ZaldeRen
 
             AddDelegatesToCommandAutomationProvider();
             CommandAutomation.CommandAutomationProvider.Instance.ProcessCommands();
+            UiUtils.StartupArgumentsHelper.ProcessStartupArguments();
 
             // An error already present after the check is shown now, through the hook installed
             // above.
@@ -493,7 +494,8 @@ namespace ZaldeRen
 
         private void AddDelegatesToCommandAutomationProvider()
         {
-            CommandAutomation.CommandAutomationProvider.Instance.CloseApplicationDelegate = CloseApplication;
+            // The pipe hands a second launch's quit or restart over on its own thread.
+            CommandAutomation.CommandAutomationProvider.Instance.CloseApplicationDelegate = restart => Dispatcher.Invoke(() => CloseApplication(restart));
             CommandAutomation.CommandAutomationProvider.Instance.OpenPreferencesDelegate = OpenPreferences;
             CommandAutomation.CommandAutomationProvider.Instance.CreateReportDelegate = CreateReport;
             CommandAutomation.CommandAutomationProvider.Instance.CreateReportFromExplorerDelegate = CreateReportFromExplorer;

@@ -69,7 +69,12 @@ namespace ZaldeRen
 
             m_CloseApplicationMethod = closeApplicationMethod;
 
+            // The languages the Localization assembly has strings for, the stored one selected.
+            AvailableCultures = new ObservableCollection<CultureInfo>(CultureInfo.GetCultures(CultureTypes.AllCultures)
+                .Where(culture => culture.Name.Length > 0 && Zalderen.ResourceManager.GetResourceSet(culture, true, false) != null));
+
             DataContext = this;
+            cbLanguage.SelectedItem = AvailableCultures.FirstOrDefault(culture => culture.Name == SettingProvider.Instance.GetSetting("CurrentLanguage").GetValue<string>());
 
             SetLicenseInformation();
 

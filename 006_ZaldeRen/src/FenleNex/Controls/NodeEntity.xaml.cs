@@ -45,12 +45,14 @@ namespace FenleNex.Controls
             IsActive = false;
         }
         /// <summary>
-        /// Assumes the new DataContext is an INode that also implements INotifyPropertyChanged;
-        /// otherwise the PropertyChanged cast below throws. Both menus get the same node and route
-        /// their add/remove-label clicks to one handler.
+        /// Assumes the new DataContext is an INode that also implements INotifyPropertyChanged,
+        /// or the disconnected item a removed node leaves, which is skipped. Both menus get the
+        /// same node and route their add/remove-label clicks to one handler.
         /// </summary>
         protected virtual void NodeEntity_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (DataContext == BindingOperations.DisconnectedSource) return;
+
             INode node = this.DataContext as INode;
            
             this.NodeEntityMenu.DataContext = node;

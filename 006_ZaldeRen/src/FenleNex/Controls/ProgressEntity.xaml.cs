@@ -102,12 +102,14 @@ namespace FenleNex.Controls
         }
 
         /// <summary>
-        /// Assumes the DataContext is an IReportCreationJob implementing INotifyPropertyChanged;
-        /// the cast below throws otherwise. Cancel and Details also depend on ReportCreationJob
-        /// being set here.
+        /// Assumes the DataContext is an IReportCreationJob implementing INotifyPropertyChanged,
+        /// or the disconnected item a removed job leaves, which is skipped. Cancel and Details also
+        /// depend on ReportCreationJob being set here.
         /// </summary>
         private void ProgressEntity_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (DataContext == System.Windows.Data.BindingOperations.DisconnectedSource) return;
+
             this.ReportCreationJob = this.DataContext as IReportCreationJob;
             SetStatusInformation();
 

@@ -2,6 +2,7 @@ using System.Windows;
 using Settings;
 using Localization;
 using FenleNex.Win.SharedDependencies.Utilities.FileSystem;
+using FenleNex.Win.SharedDependencies.Utilities.Formatting;
 using System.IO;
 
 namespace ZaldeRen.Dialogs
@@ -11,6 +12,11 @@ namespace ZaldeRen.Dialogs
         public AboutDialog()
         {
             this.InitializeComponent();
+
+            Title = string.Format(Zalderen.AboutTitle, "ZaldeRen");
+            Version.Text = SettingProvider.Instance.ApplicationVersion.ToFriendlyString(false);
+            Type.Text = SettingProvider.Instance.AppReleaseType.ToString();
+            Revision.Text = SettingProvider.Instance.ApplicationVersion.Revision.ToString();
         }
 
         public string AboutDescription
