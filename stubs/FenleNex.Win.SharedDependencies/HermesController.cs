@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -222,7 +221,7 @@ namespace FenleNex.Win.SharedDependencies.HermesController
                 filter += $",lut3d=file='{settings.LutFilePath.Replace("\\", "/").Replace(":", "\\:").Replace("'", "\\'")}'";
 
             // Cards repeat clip names, so the names of the stills also carry a hash of the clip's path.
-            var pathHash = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(clip.Path)), 0, 4).Replace("-", string.Empty);
+            var pathHash = StringComparer.OrdinalIgnoreCase.GetHashCode(clip.Path).ToString("X8");
             var stills = new List<string>();
             for (var i = 0; i < settings.ThumbCount; i++)
             {
