@@ -49,15 +49,15 @@ namespace ZaldeRen.Tests
                 { "com.arri.camera.SupVersion", "ALEXA Mini_7.1.2" },
                 { "com.arri.camera.LensType", "Signature Prime 35 SP35-1234" },
                 { "com.arri.camera.LensSerialNumber", "SP35-1234" },
-                { "com.arri.camera.SensorFps", "25000" },
+                { "com.arri.camera.SensorFps", "23976" },
                 { "com.arri.camera.ShutterAngle", "1725" },
                 { "encoder", "ProRes" }
             }), NewClip(), false);
             Assert.Equal("ALEXA Mini", arri.CameraMetadata.Model);
             Assert.Equal("7.1.2", arri.CameraMetadata.FirmwareVersion);
             Assert.Equal("Signature Prime 35", arri.CameraMetadata.LensModel);
-            Assert.Equal(25, arri.CameraMetadata.SensorFPS);
-            Assert.Equal(172, arri.CameraMetadata.ShutterAngle);
+            Assert.Equal(23.976, arri.CameraMetadata.SensorFPS);
+            Assert.Equal(172.5, arri.CameraMetadata.ShutterAngle);
             Assert.Equal(new[] { "encoder" }, arri.ExtendedMetadata.Keys);
             Assert.Equal("MOV", arri.Kind);
             Assert.Equal(10000000, arri.BitRate);

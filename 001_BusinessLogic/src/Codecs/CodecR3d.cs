@@ -72,24 +72,23 @@ namespace BusinessLogic.Codecs
         {
             if (mediaFiles.Any(file => file.EndsWith(".R3D", StringComparison.InvariantCultureIgnoreCase)))
             {
-                // The folder name goes into the pattern without escaping, and Match is not
-                // anchored, so a name that only contains the pattern also matches.
-                var r3dRegex = new Regex($@"{mediaFolderName}_[0-9]+\.R3D", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+                // The folder name goes into the pattern escaped, but Match is not anchored, so a
+                // name that only contains the pattern also matches.
+                var r3dRegex = new Regex($@"{Regex.Escape(mediaFolderName)}_[0-9]+\.R3D", RegexOptions.Compiled | RegexOptions.IgnoreCase);
                 // The files are sorted so that the first one, which holds the clip's name and
                 // date, is the lowest in order.
                 var r3dMediaFiles = new List<string>(mediaFiles.Where(file => r3dRegex.Match(Path.GetFileName(file)).Success).OrderBy(file => file));
 
                 if (mediaFiles.Any(file => file.EndsWith(".mxf", StringComparison.InvariantCultureIgnoreCase)))
                 {
-                    // Unlike the R3D pattern these are case-sensitive. [A|V] also matches a
-                    // literal '|'.
-                    var mxfRegex = new Regex($@"{mediaFolderName}_[A|V][0-9]+_[0-9]+\.mxf");
+                    // Like the R3D pattern these ignore case. [A|V] also matches a literal '|'.
+                    var mxfRegex = new Regex($@"{Regex.Escape(mediaFolderName)}_[A|V][0-9]+_[0-9]+\.mxf", RegexOptions.IgnoreCase);
                     mediaFiles.RemoveAll(file => mxfRegex.Match(Path.GetFileName(file)).Success);
                 }
 
                 if (mediaFiles.Any(file => file.EndsWith(".mov", StringComparison.InvariantCultureIgnoreCase)))
                 {
-                    var movRegex = new Regex($@"{mediaFolderName}_[0-9]+\.mov");
+                    var movRegex = new Regex($@"{Regex.Escape(mediaFolderName)}_[0-9]+\.mov", RegexOptions.IgnoreCase);
                     mediaFiles.RemoveAll(file => movRegex.Match(Path.GetFileName(file)).Success);
                 }
 
@@ -133,11 +132,11 @@ namespace BusinessLogic.Codecs
         {
             if(mediaFiles.Any(file => file.EndsWith(".mxf", StringComparison.InvariantCultureIgnoreCase)))
             {
-                var mxfVideoRegex = new Regex($@"{mediaFolderName}_V[0-9]+_[0-9]+\.mxf");
+                var mxfVideoRegex = new Regex($@"{Regex.Escape(mediaFolderName)}_V[0-9]+_[0-9]+\.mxf", RegexOptions.IgnoreCase);
                 var mxfVideoFiles = new List<string>(mediaFiles.Where(file => mxfVideoRegex.Match(Path.GetFileName(file)).Success).OrderBy(file => file));
                 // This captures the digits just before ".mxf", which tie a video file to its audio
                 // file.
-                var securityRegex = new Regex(@"(?<index>[0-9]+)\.mxf");
+                var securityRegex = new Regex(@"(?<index>[0-9]+)\.mxf", RegexOptions.IgnoreCase);
                 long size = mxfVideoFiles.Sum(mxfVideoFile => (new FileInfo(mxfVideoFile)).Length);
 
                 if (mxfVideoFiles.Count > 0)
@@ -148,7 +147,7 @@ namespace BusinessLogic.Codecs
                     // Clip Entry
                     FileInfo rmdInfo = new FileInfo(mxfVideoFiles[0]);
                     string audioIndex = securityRegex.Match(Path.GetFileName(mxfVideoFiles[0])).Groups["index"].Value;
-                    var mxfAudioRegex = new Regex($@"{mediaFolderName}_A[0-9]+_{audioIndex}\.mxf");
+                    var mxfAudioRegex = new Regex($@"{Regex.Escape(mediaFolderName)}_A[0-9]+_{audioIndex}\.mxf", RegexOptions.IgnoreCase);
                     // The audio file is the first A file that has the same index as the first
                     // video file, and it is null when there is none.
                     string audioFile = mediaFiles.FirstOrDefault(file => mxfAudioRegex.Match(Path.GetFileName(file)).Success);
@@ -179,7 +178,7 @@ namespace BusinessLogic.Codecs
         {
             if (mediaFiles.Any(file => file.EndsWith(".mov", StringComparison.InvariantCultureIgnoreCase)))
             {
-                var movRegex = new Regex($@"{mediaFolderName}_[0-9]+\.mov");
+                var movRegex = new Regex($@"{Regex.Escape(mediaFolderName)}_[0-9]+\.mov", RegexOptions.IgnoreCase);
                 var movFiles = new List<string>(mediaFiles.Where(file => movRegex.Match(Path.GetFileName(file)).Success).OrderBy(file => file));
                 long size = movFiles.Sum(movFile => (new FileInfo(movFile)).Length);
 

@@ -40,20 +40,18 @@ namespace BusinessLogic.MetadataMapping
                     string lensInformation = GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.LensType").ToString();
                     if (!string.IsNullOrEmpty(clip.CameraMetadata.LensSerialNumber) && lensInformation.EndsWith(clip.CameraMetadata.LensSerialNumber))
                     {
-                        // The text is cut at the first place the serial appears, which may come
-                        // before its ending match.
-                        lensInformation = lensInformation.Remove(lensInformation.IndexOf(clip.CameraMetadata.LensSerialNumber)).Trim();
+                        // The text is cut where its ending serial starts.
+                        lensInformation = lensInformation.Remove(lensInformation.Length - clip.CameraMetadata.LensSerialNumber.Length).Trim();
                     }
                     return lensInformation;
                 });
                 // This looks up an empty key.
                 clip.CameraMetadata.Timecode = MapParameter<string>(GetValueFromAdditionalMetaData(ref remainingMetadata, ""));
-                // SensorFps is divided as a whole number, so 25000 gives 25 and 23976 gives 23;
-                // the fraction is lost before the cast to double.
-                clip.CameraMetadata.SensorFPS = MapParameter<double>(Convert.ToInt64(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.SensorFps")) / 1000);
-                // The angle is in tenths of a degree, with the division done as a whole number, so
-                // 1725 gives 172. Convert.ToInt64 of a missing value gives 0.
-                clip.CameraMetadata.ShutterAngle = MapParameter<double>(Convert.ToInt64(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.ShutterAngle")) / 10, double.MinValue);
+                // SensorFps is in thousandths of a frame, so 25000 gives 25 and 23976 gives 23.976.
+                clip.CameraMetadata.SensorFPS = MapParameter<double>(Convert.ToInt64(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.SensorFps")) / 1000d);
+                // The angle is in tenths of a degree, so 1725 gives 172.5. A missing field makes
+                // ToString throw inside func, and MapParameter then returns double.MinValue.
+                clip.CameraMetadata.ShutterAngle = MapParameter<double>(null, double.MinValue, () => Convert.ToInt64(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.ShutterAngle").ToString()) / 10d);
                 clip.CameraMetadata.WhiteBalance = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.WhiteBalanceKelvin"));
                 clip.CameraMetadata.ISO = MapParameter<long>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.TempSensor"));
                 clip.CameraMetadata.Tint = MapParameter<double>(GetValueFromAdditionalMetaData(ref remainingMetadata, "com.arri.camera.WhiteBalanceTintCc"), double.MinValue);
