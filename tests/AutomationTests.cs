@@ -59,6 +59,8 @@ namespace ZaldeRen.Tests
         {
             var json = HttpUtility.UrlEncode("[{\"create\":{\"source\":\"/a\",\"name\":\"first\"}},{\"token\":\"x\"},{\"create\":{\"source\":\"/b\",\"destination\":\"/out\"}}]");
             Automation.AddCommands("zalderen://actions?json=" + json);
+            // A malformed actions list adds nothing and keeps what is already queued.
+            Automation.AddCommands("zalderen://actions?json=" + HttpUtility.UrlEncode("[{\"create\":"));
             Automation.AddCommands("http://create?source=/c");
             Automation.AddCommands("zalderen://nosuchcommand");
             Assert.True(Automation.ProcessCommands());

@@ -77,7 +77,9 @@ namespace CommandAutomation
         private void CrashTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             m_CrashTimer.Stop();
-            throw new Exception("Test Crash");
+            // The timer swallows what its handler throws, so the crash is thrown on a thread of
+            // its own, where it is not caught.
+            new System.Threading.Thread(() => throw new Exception("Test Crash")).Start();
         }
 
         private static string MaskSecrets(string arguments)
@@ -167,14 +169,13 @@ namespace CommandAutomation
             string json = string.Empty;
             try
             {
+                // ParseQueryString has already decoded the value.
                 json = parameters.Get(JSON);
-                json = HttpUtility.UrlDecode(json);
                 return GetCommandsFromJson(json);
             }
             catch (Exception e)
             {
                 m_Logger.Error("Error adding commands from actions json: '" + json + "'. Error: " + e.Message);
-                m_Commands = new List<Command>();
             }
 
             return new List<Command>();

@@ -179,7 +179,9 @@ namespace CommandAutomation
         private void CrashTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             m_CrashTimer.Stop();
-            throw new Exception("Test Crash");
+            // The timer swallows what its handler throws, so the crash is thrown on a thread of
+            // its own, where it is not caught.
+            new System.Threading.Thread(() => throw new Exception("Test Crash")).Start();
         }
 
         public void AddCommands(string arguments, bool addToStart = false)
@@ -282,14 +284,13 @@ namespace CommandAutomation
             string actions = string.Empty;
             try
             {
+                // ParseQueryString has already decoded the value.
                 actions = parameters.Get(JSON);
-                actions = HttpUtility.UrlDecode(actions);
                 return GetCommandsFromJson(actions);
             }
             catch (Exception ex)
             {
                 m_Logger.Error($"Error adding commands from actions json: '{actions}'. Error: {ex.Message}");
-                m_Commands = new List<Command>();
             }
 
             return new List<Command>();
