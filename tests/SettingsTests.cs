@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using Microsoft.Win32;
 using Settings;
 using Settings.Interfaces;
@@ -31,6 +33,25 @@ namespace ZaldeRen.Tests
             Assert.False(settings.GetValue<bool>("GroupReports"));
             Assert.Equal(PDFOrientation.LANDSCAPE, SettingProvider.Instance.GetSetting("PDF").GetValue<PDFOrientation>("Orientation"));
             Assert.Equal("Night shoot", SettingProvider.Instance.GetSetting("Project").GetValue<string>("Name"));
+        }
+
+        [Fact]
+        public void DetailNamesMatchWithoutCaseUnderATurkishCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
+            try
+            {
+                SettingProvider.Instance.GetSetting("PDF").SetValue(PDFOrientation.LANDSCAPE, "orientation");
+                SettingProvider.Instance.GetSetting("EventScript").SetValue(true, "AllowScripting");
+
+                Assert.Equal(PDFOrientation.LANDSCAPE, SettingProvider.Instance.GetSetting("PDF").GetValue<PDFOrientation>("orientation"));
+                Assert.True(SettingProvider.Instance.GetSetting("EventScript").GetValue<bool>("AllowScripting"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -349,9 +349,9 @@ namespace Settings.Setting
         protected T GetRegistryValueSpecialization<T>(T defaultValue, string specialization)
         {
             // Registry.GetValue returns defaultValue when the value name is missing under the
-            // ZaldeRen key. Because booleans are stored as DWORD, a stored 1 comes back as an int
-            // and Convert.ChangeType turns it into true.
-            var value = Microsoft.Win32.Registry.GetValue(m_RegistryKey, SettingName + specialization, defaultValue);
+            // ZaldeRen key, and null when the key itself is missing. Because booleans are stored
+            // as DWORD, a stored 1 comes back as an int and Convert.ChangeType turns it into true.
+            var value = Microsoft.Win32.Registry.GetValue(m_RegistryKey, SettingName + specialization, defaultValue) ?? defaultValue;
 
             return (T)Convert.ChangeType(value, typeof(T));
         }

@@ -303,7 +303,7 @@ public class SettingProvider : ISetting, INotifyPropertyChanged
                 var path = @"Software\ZaldeRen";
                 // OpenSubKey returns null when the key is absent; the exception that follows is
                 // caught and logged below.
-                var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(path, true);
+                using var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(path, true);
 
                 foreach (var valueName in key.GetValueNames())
                 {
@@ -372,9 +372,10 @@ public class SettingProvider : ISetting, INotifyPropertyChanged
             // Lower-cased application name, matching the scheme in URL_PROTOCOL.
             string protocol = APPLICATION_NAME.ToLowerInvariant();
 
-            if (Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\" + companyName) == null)
+            using var companyKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\" + companyName);
+            if (companyKey == null)
             {
-                Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\" + companyName);
+                Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\" + companyName).Dispose();
                 // The "URL Protocol" value marks the key as a URL scheme handler; the open command
                 // passes the whole link to the executable as "%1".
                 Microsoft.Win32.Registry.SetValue("HKEY_CURRENT_USER\\SOFTWARE\\Classes\\" + protocol, string.Empty, "URL:" + protocol + " Protocol", Microsoft.Win32.RegistryValueKind.String);

@@ -341,7 +341,7 @@ namespace Settings
                         string subKey = "Software\\Zalderen";
                         // OpenSubKey returns null when the key does not exist. The next call then
                         // throws into the catch below, so a missing key only produces a log entry.
-                        RegistryKey rk = Registry.CurrentUser.OpenSubKey(subKey, true);
+                        using RegistryKey rk = Registry.CurrentUser.OpenSubKey(subKey, true);
                         string[] valuenames = rk.GetValueNames();
                         foreach(string valuename in valuenames)
                         {
@@ -495,7 +495,7 @@ internal class PDF : SpecificSettingBase
         {
             throw new ArgumentException("The provided string is empty");
         }
-        switch (settingDetail.ToUpper())
+        switch (settingDetail.ToUpperInvariant())
         {
             case "THEME":
                 this.ValidateIsOfType<T>(typeof(PDFTheme));
@@ -524,7 +524,7 @@ internal class PDF : SpecificSettingBase
         {
             throw new ArgumentException("The provided string is empty");
         }
-        switch (settingDetail.ToUpper())
+        switch (settingDetail.ToUpperInvariant())
         {
             case "THEME":
                 this.ValidateIsOfType<T>(typeof(PDFTheme));

@@ -18,7 +18,7 @@ internal class EventScript : SpecificSettingBase
             throw new ArgumentException("The provided string is empty");
 
         // Detail names match regardless of letter case.
-        switch (settingDetail.ToUpper())
+        switch (settingDetail.ToUpperInvariant())
         {
             case "REPORTCREATED":
                 {
@@ -58,7 +58,7 @@ internal class EventScript : SpecificSettingBase
         if (string.IsNullOrWhiteSpace(settingDetail))
             throw new ArgumentException("The provided string is empty");
 
-        switch (settingDetail.ToUpper())
+        switch (settingDetail.ToUpperInvariant())
         {
             case "REPORTCREATED":
                 {

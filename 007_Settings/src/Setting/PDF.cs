@@ -13,7 +13,7 @@ internal class PDF : SpecificSettingBase
         if (string.IsNullOrWhiteSpace(settingDetail))
             throw new ArgumentException("The provided string is empty");
 
-        switch (settingDetail.ToUpper())
+        switch (settingDetail.ToUpperInvariant())
         {
             case "THEME":
                 ValidateIsOfType<T>(typeof(PDFTheme));
@@ -37,7 +37,7 @@ internal class PDF : SpecificSettingBase
         if (string.IsNullOrWhiteSpace(settingDetail))
             throw new ArgumentException("The provided string is empty");
 
-        switch (settingDetail.ToUpper())
+        switch (settingDetail.ToUpperInvariant())
         {
             case "THEME":
                 ValidateIsOfType<T>(typeof(PDFTheme));
