@@ -66,9 +66,9 @@ namespace BusinessLogic.Logic
             long amount = DataPoints[DataPoints.Count - 1].Item2 - DataPoints[index].Item2;
             if (time > 0)
             {
-                // Integer division runs before scaling. For example, 12,000 bytes over 4,000 ms
-                // gives 3 * 1000 = 3,000 bytes/s.
-                Currentspeed = (amount / time) * 1000; // rescale to seconds. i.e. bytes per second
+                // Scaling runs before the integer division. For example, 12,000 bytes over 4,000
+                // ms gives 12,000,000 / 4,000 = 3,000 bytes/s.
+                Currentspeed = (amount * 1000) / time; // rescale to seconds. i.e. bytes per second
             }
             if (DataPoints.Last().Item1.TotalSeconds > 0)
             {

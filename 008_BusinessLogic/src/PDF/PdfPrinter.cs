@@ -59,7 +59,8 @@ namespace BusinessLogic.PDF
         /// <summary>
         /// async void, so exceptions cannot reach Print; every path catches them and completes
         /// _taskCompletionSource instead. The handler suspends until WebMessageReceived completes
-        /// the images source, and only then generates the PDF.
+        /// the images source, which Print made before navigating, and only then generates the
+        /// PDF.
         /// </summary>
         private async void CoreWebView2_NavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
         {
@@ -69,10 +70,7 @@ namespace BusinessLogic.PDF
                 {
                     m_Logger.Debug("Navigation completed successfully, waiting for 'all-images-loaded' message");
                     
-                    // Create a task completion source for images loaded event
-                    _imagesLoadedCompletionSource = new TaskCompletionSource<bool>();
-                    
-                    // Wait for the images loaded message
+                    // Wait for the images loaded message, which may have come already
                     bool imagesLoaded = await _imagesLoadedCompletionSource.Task;
                     
                     if (imagesLoaded)
@@ -111,9 +109,9 @@ namespace BusinessLogic.PDF
                 if (string.Equals(message, "all-images-loaded", StringComparison.OrdinalIgnoreCase))
                 {
                     m_Logger.Debug("Received 'all-images-loaded' message, proceeding with PDF generation");
-                    // The source exists only after NavigationCompleted succeeded, so a message
-                    // arriving before that, or after GeneratePdfAsync cleared it, is ignored by
-                    // the null check.
+                    // The source exists from Print's navigation on, so a message arriving before
+                    // NavigationCompleted is kept; one after GeneratePdfAsync cleared it is
+                    // ignored by the null check.
                     _imagesLoadedCompletionSource?.SetResult(true);
                 }
             }
@@ -217,8 +215,10 @@ namespace BusinessLogic.PDF
             {
                 await InitializeWebView2Async();
                 _taskCompletionSource = new TaskCompletionSource<bool>();
-                // Navigation runs after _taskCompletionSource exists, so a NavigationCompleted
-                // result cannot be lost. Print returns only when a handler completes that source;
+                // The page may post its images-loaded message before NavigationCompleted.
+                _imagesLoadedCompletionSource = new TaskCompletionSource<bool>();
+                // Navigation runs after both sources exist, so neither a NavigationCompleted
+                // result nor the page's message can be lost. Print returns only when a handler completes that source;
                 // if the page never posts 'all-images-loaded', the returned task never finishes.
                 _browserController.CoreWebView2.Navigate(_url);
                 return await _taskCompletionSource.Task;

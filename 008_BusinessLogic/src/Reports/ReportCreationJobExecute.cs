@@ -24,7 +24,7 @@ namespace BusinessLogic.Reports
 		{
 			if (progress.ClipCompleted)
 			{
-				Progress += m_ProgressStep;
+				Progress = (int)((ClipProgress + 1) * m_ProgressStep);
 				ClipProgress++;
 			}
 		}
@@ -103,9 +103,9 @@ namespace BusinessLogic.Reports
 								settings.ThumbCount = 0;
 								//  First check if clip has raw format, in that case still generation will be skipped for this clip
 								processedClip = await HermesController.Instance.ProcessClip(clip.HermesParsedClip, settings, m_StillsProgress, m_CancellationTokenSource.Token);
-								// Null when the metadata has no video tracks; then no second pass
-								// runs and no stills are made.
-								rawFormat = processedClip.Metadata.VideoTracks?.Any(track => track.IsRAW);
+								// Null when there is no metadata or it has no video tracks; then no
+								// second pass runs and no stills are made.
+								rawFormat = processedClip.Metadata?.VideoTracks?.Any(track => track.IsRAW);
 								if (rawFormat != null && rawFormat == false && m_Preferences.NumberOfStills > 0)
 								{
 									// The second pass only renders stills; metadata from the first

@@ -41,7 +41,7 @@ namespace BusinessLogic.Reports
 
 		private IProgress<HermesProgress> m_StillsProgress;
 		
-		private		int m_ProgressStep = 0;
+		private		double m_ProgressStep = 0;
 		private		int m_Progress = 0;
 		public	int Progress
 		{
@@ -190,9 +190,9 @@ namespace BusinessLogic.Reports
 
 			ClipCount = m_Report.Folders.Sum(f => f.Media.Count);
 			m_StillsProgress = new Progress<HermesProgress>(HandleStillsProgress);
-			// Integer division happens before the cast, e.g. 7 clips give 100 / 7 = 14, so all
-			// clips reach 98 and Execute sets 100 at the end.
-			m_ProgressStep = Convert.ToInt32(Math.Floor((decimal)(100 / ClipCount)));
+			// The step is a fraction, e.g. 7 clips give 100 / 7 = 14.29 and 150 clips 0.67, so
+			// the clips done count towards 100 whatever their number.
+			m_ProgressStep = 100d / ClipCount;
 			
 			m_CancellationTokenSource = new CancellationTokenSource();
 			
