@@ -23,8 +23,10 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         public override string ToString() => $"{DisplayName} ({ExtensionList})|{ExtensionList}";
     }
 
-    public class CommonOpenFileDialog
+    public class CommonOpenFileDialog : System.IDisposable
     {
+        public void Dispose() { }
+
         public bool IsFolderPicker { get; set; }
         public bool Multiselect { get; set; }
         public bool AllowNonFileSystemItems { get; set; }
@@ -61,8 +63,10 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         }
     }
 
-    public class CommonSaveFileDialog
+    public class CommonSaveFileDialog : System.IDisposable
     {
+        public void Dispose() { }
+
         public CommonSaveFileDialog(string title)
         {
             Title = title;

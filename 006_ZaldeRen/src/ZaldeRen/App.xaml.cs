@@ -158,10 +158,12 @@ namespace ZaldeRen
                 {
                     // A named mutex works system-wide: whichever process gets initial ownership
                     // first is the single running instance, and the rest see the out flag come
-                    // back false.
+                    // back false. A failed try closes its handle, which would otherwise keep the
+                    // mutex alive after the old instance exits.
                     m_ApplicationMutex = new Mutex(true, "7914de6d-5b8d-499e-97d5-1a7b3d14445d", out m_OwnsApplicationMutex);
                     if (!m_OwnsApplicationMutex)
                     {
+                        m_ApplicationMutex.Dispose();
                         await Task.Delay(sleepTime);
                     }
                     m_Logger.Info("Waiting for Zalderen instance to shut down");

@@ -219,8 +219,8 @@ namespace ZaldeRen
             while (sw.ElapsedMilliseconds < 5000 && ReportEngineProvider.Instance.IReportEngine.State.In(BusinessLogic.Interfaces.ProcessingState.INDEXING, BusinessLogic.Interfaces.ProcessingState.PROCESSING_MEDIA))
             {
                 // Nothing ever signals this event, so WaitOne only acts as a 100 ms pause, and the
-                // calling thread is blocked for the whole wait.
-                var mutex = new ManualResetEvent(false);
+                // calling thread is blocked for the whole wait. Each pass disposes its event.
+                using var mutex = new ManualResetEvent(false);
                 mutex.WaitOne(100);
             }
 
@@ -452,7 +452,7 @@ namespace ZaldeRen
                 m_SettingsDialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
                 if (!string.IsNullOrWhiteSpace(selectedTab))
                 {
-                    switch (selectedTab.ToUpper())
+                    switch (selectedTab.ToUpperInvariant())
                     {
                         case "REPORT":
                             m_SettingsDialog.ReportTab.IsSelected = true;

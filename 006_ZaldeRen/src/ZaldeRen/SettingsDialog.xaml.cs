@@ -101,7 +101,7 @@ namespace ZaldeRen
         {
             if (!String.IsNullOrEmpty(action))
             {
-                if (action.ToUpper() == "SETREPORTLOCATION")
+                if (action.ToUpperInvariant() == "SETREPORTLOCATION")
                 {
                     // Passing null sender and args is fine because the handler reads neither. The
                     // window closes right after, so this action only sets the report folder and

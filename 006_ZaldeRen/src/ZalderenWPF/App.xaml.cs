@@ -143,13 +143,14 @@ namespace ZalderenWPF
                     // Wait until log in app shuts down
                     while (m_OwnsApplicationMutex == false && timeOut < 10)
                     {
-                        // Each failed try makes a new unowned Mutex object; the loop makes up to
-                        // 10 tries with a one-second wait after each failure, so a restart waits
-                        // about ten seconds at most.
+                        // Each failed try makes a new unowned Mutex object and closes it again;
+                        // the loop makes up to 10 tries with a one-second wait after each failure,
+                        // so a restart waits about ten seconds at most.
                         m_ApplicationMutex = new Mutex(true, @"7914de6d-5b8d-499e-97d5-1a7b3d14445d", out bool applicationMutexResult);
                         m_OwnsApplicationMutex = applicationMutexResult;
                         if (m_OwnsApplicationMutex == false)
                         {
+                            m_ApplicationMutex.Dispose();
                             await Task.Delay(iterationDelay);
                         }
                         timeOut++;

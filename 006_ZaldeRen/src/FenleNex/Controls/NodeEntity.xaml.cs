@@ -45,25 +45,31 @@ namespace FenleNex.Controls
             IsActive = false;
         }
         /// <summary>
-        /// Assumes the new DataContext is an INode that also implements INotifyPropertyChanged,
-        /// or the disconnected item a removed node leaves, which is skipped. Both menus get the
-        /// same node and route their add/remove-label clicks to one handler.
+        /// Assumes the new DataContext is an INode that also implements INotifyPropertyChanged;
+        /// anything else, such as null or the disconnected item a removed node leaves, is skipped.
+        /// The previous node is let go first. Both menus get the same node and route their
+        /// add/remove-label clicks to one handler, subscribed once.
         /// </summary>
         protected virtual void NodeEntity_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            if (DataContext == BindingOperations.DisconnectedSource) return;
+            if (e.OldValue is INotifyPropertyChanged oldNode) oldNode.PropertyChanged -= Node_PropertyChanged;
+            if (!(DataContext is INode)) return;
 
             INode node = this.DataContext as INode;
            
             this.NodeEntityMenu.DataContext = node;
+            this.NodeEntityMenu.AddRemoveNodeLabelClicked -= NodeEntityMenu_AddRemoveNodeLabelClicked;
             this.NodeEntityMenu.AddRemoveNodeLabelClicked += new EventHandler(NodeEntityMenu_AddRemoveNodeLabelClicked);
+            this.NodeEntityMenu.MouseMove -= this.NodeEntityMenu_MouseMove;
             this.NodeEntityMenu.MouseMove += this.NodeEntityMenu_MouseMove;
 
             // The right-click menu is shrunk to zero size so that only its submenu appears, opened
             // through ShowMenu.
             NodeEntityMenuRightClick.SetAsContextMenu();
             NodeEntityMenuRightClick.DataContext = node;
+            NodeEntityMenuRightClick.AddRemoveNodeLabelClicked -= NodeEntityMenu_AddRemoveNodeLabelClicked;
             NodeEntityMenuRightClick.AddRemoveNodeLabelClicked += new EventHandler(NodeEntityMenu_AddRemoveNodeLabelClicked);
+            NodeEntityMenuRightClick.MouseMove -= this.NodeEntityMenu_MouseMove;
             NodeEntityMenuRightClick.MouseMove += this.NodeEntityMenu_MouseMove;
 
 

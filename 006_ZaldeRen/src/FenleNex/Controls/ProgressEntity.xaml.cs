@@ -102,13 +102,15 @@ namespace FenleNex.Controls
         }
 
         /// <summary>
-        /// Assumes the DataContext is an IReportCreationJob implementing INotifyPropertyChanged,
-        /// or the disconnected item a removed job leaves, which is skipped. Cancel and Details also
-        /// depend on ReportCreationJob being set here.
+        /// Assumes the DataContext is an IReportCreationJob implementing INotifyPropertyChanged;
+        /// anything else, such as null or the disconnected item a removed job leaves, is skipped.
+        /// The previous job is let go first. Cancel and Details also depend on ReportCreationJob
+        /// being set here.
         /// </summary>
         private void ProgressEntity_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            if (DataContext == System.Windows.Data.BindingOperations.DisconnectedSource) return;
+            if (e.OldValue is INotifyPropertyChanged oldJob) oldJob.PropertyChanged -= ReportCreationJob_PropertyChanged;
+            if (!(DataContext is IReportCreationJob)) return;
 
             this.ReportCreationJob = this.DataContext as IReportCreationJob;
             SetStatusInformation();

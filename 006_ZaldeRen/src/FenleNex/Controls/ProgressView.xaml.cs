@@ -81,15 +81,15 @@ namespace FenleNex.Controls
             }
             else if (ReportEngineProvider.Instance.IReportEngine.JobList.Count > 1)
             {
-                // Position is the first job still processing or waiting, counted from one: for
-                // jobs Done, Processing, Waiting it reads 2 of 3.
+                // Position is the first job still processing, making its PDF or waiting, counted
+                // from one: for jobs Done, Processing, Waiting it reads 2 of 3.
                 ProgressDescription =
                     String.Format
                     (
                         Localization.Zalderen.MultipleReportsProgress,
                         ReportEngineProvider.Instance.IReportEngine.JobList.IndexOf(
                             ReportEngineProvider.Instance.IReportEngine.JobList.FirstOrDefault(job => 
-                                job.Status.In(JobStatus.PROCESSING_MEDIA, JobStatus.NEW))) + 
+                                job.Status.In(JobStatus.PROCESSING_MEDIA, JobStatus.PDF_CREATION, JobStatus.NEW))) + 
                         1,
                         ReportEngineProvider.Instance.IReportEngine.JobList.Count,
                         ReportEngineProvider.Instance.IReportEngine.State == ProcessingState.PDF_CREATION

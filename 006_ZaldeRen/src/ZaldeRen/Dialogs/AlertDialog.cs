@@ -15,12 +15,12 @@ namespace ZaldeRen.Dialogs
 
         /// <summary>
         /// The static field holds only the most recently created dialog; opening a second dialog
-        /// replaces it, so Button_Click falls back to closing "this" when it has been cleared.
+        /// replaces it, so Button_Click closes "this" and clears the field only when it holds it.
         /// </summary>
         private static AlertDialog m_AlertDialog;
         /// <summary>
-        /// Shared by every instance and never reset before a dialog opens, so a dialog closed
-        /// without a button (title bar close) returns whatever the previous dialog left here.
+        /// Shared by every instance and reset to 0 before a modal dialog opens, so a dialog closed
+        /// without a button (title bar close) returns 0.
         /// </summary>
         private static int m_Result;
 
@@ -269,6 +269,7 @@ namespace ZaldeRen.Dialogs
                 return (MessageBoxResult)Application.Current.Dispatcher.Invoke(delegate 
                 {
                     m_AlertDialog = new AlertDialog(owner is null ? null : Window.GetWindow(owner), title, description, buttons, alertOptOut);
+                    m_Result = 0;
                     m_AlertDialog.ShowDialog();
                     return m_Result;
                 });
@@ -286,6 +287,7 @@ namespace ZaldeRen.Dialogs
                 return (int)Application.Current.Dispatcher.Invoke(delegate
                 {
                     m_AlertDialog = new AlertDialog(owner is null ? null : Window.GetWindow(owner), title, description, buttons, alertOptOut);
+                    m_Result = 0;
                     m_AlertDialog.ShowDialog();
                     return m_Result;
                 });
@@ -366,10 +368,9 @@ namespace ZaldeRen.Dialogs
             // after its action has run.
             if (!m_KeepOpenAfterButtonClick)
             {
-                if (m_AlertDialog == null)
-                    m_AlertDialog = this;
-                m_AlertDialog.Close();
-                m_AlertDialog = null;
+                if (m_AlertDialog == this)
+                    m_AlertDialog = null;
+                this.Close();
             }
         }
 

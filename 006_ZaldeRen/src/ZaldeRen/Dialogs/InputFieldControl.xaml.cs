@@ -59,11 +59,12 @@ namespace ZaldeRen.Dialogs
         }
 
         /// <summary>
-        /// Only an InputField data context is wired up; the handler is never removed, so a reused
-        /// control keeps listening to earlier fields.
+        /// Only an InputField data context is wired up; the previous field's handler is removed,
+        /// so a reused control listens to its current field alone.
         /// </summary>
         private void InputField_DataContextChanged(Object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (e.OldValue is InputField oldInputField) oldInputField.PropertyChanged -= InputDetails_PropertyChanged;
             if (this.DataContext is InputField)
             {
                 InputField _InputField = DataContext as InputField;

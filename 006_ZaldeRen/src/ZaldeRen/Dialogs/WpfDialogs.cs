@@ -17,7 +17,7 @@ namespace ZaldeRen.Dialogs
         /// </summary>
         public static String[] SelectItemsDialog(Boolean folderBrowser, String rootPath, Boolean multiSelect, Dispatcher dispatcher)
         {
-            CommonOpenFileDialog dialog = new CommonOpenFileDialog();
+            using CommonOpenFileDialog dialog = new CommonOpenFileDialog();
 
             dialog.IsFolderPicker = folderBrowser;
             dialog.Multiselect = multiSelect;
@@ -57,7 +57,7 @@ namespace ZaldeRen.Dialogs
         public static String SaveFileDialog(String title, String rootPath, Dispatcher dispatcher, String defaultFileName = null)
         {
             // The dialog is built on the calling thread but shown through the dispatcher.
-            CommonSaveFileDialog dialog = new CommonSaveFileDialog(title);
+            using CommonSaveFileDialog dialog = new CommonSaveFileDialog(title);
             dialog.DefaultFileName = defaultFileName;
             try
             {

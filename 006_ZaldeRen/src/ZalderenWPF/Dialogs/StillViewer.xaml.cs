@@ -43,7 +43,7 @@ namespace ZalderenWPF.Dialogs {
                                 < StillViewer.m_StillViewer.Width)) {
                         StillViewer.m_StillViewer.Width = ((numberOfStills * stillResolution) + 17) + 30;
                     }
-                    else if ((((numberOfStills * stillResolution) + 17) 
+                    else if (((((numberOfStills * stillResolution) + 17) + 30) 
                                 < StillViewer.m_StillViewer.MaxWidth)) {
                         StillViewer.m_StillViewer.Width = ((numberOfStills * stillResolution) + 17) + 30;
                     }

@@ -19,7 +19,7 @@ namespace ZalderenWPF.Dialogs
             bool multiSelect,
             Dispatcher dispatcher)
         {
-            var dialog = new CommonOpenFileDialog();
+            using var dialog = new CommonOpenFileDialog();
             dialog.IsFolderPicker = folderBrowser;
             dialog.Multiselect = multiSelect;
             dialog.AllowNonFileSystemItems = false;

@@ -130,9 +130,8 @@ namespace ZaldeRen.Settings.Scripting
                 scriptPath = openFileDialog.FileName;
 
                 // The filter alone does not stop other extensions, such as typed names, so the
-                // extension is checked again. The comparison is case-sensitive, so ".PY" is
-                // rejected.
-                if (Path.GetExtension(scriptPath) != ".py")
+                // extension is checked again. The comparison ignores case, so ".PY" is accepted.
+                if (!string.Equals(Path.GetExtension(scriptPath), ".py", System.StringComparison.OrdinalIgnoreCase))
                 {
                     AlertDialog.ShowDialog(SettingWindow, Zalderen.SettingsScriptingBrowseScriptFileErrorTitle, Zalderen.SettingsScriptingBrowseScriptFileErrorMessage, MessageBoxButton.OK);
                     return;
@@ -142,6 +141,7 @@ namespace ZaldeRen.Settings.Scripting
                 var ev = SelectedEvent;
 
                 ev.ScriptPath = scriptPath;
+                ClearButtonEnabled = true;
 
                 // The view model is updated before the stored setting, so a failing save leaves
                 // them out of step.
@@ -157,6 +157,7 @@ namespace ZaldeRen.Settings.Scripting
             var ev = SelectedEvent;
 
             ev.ScriptPath = string.Empty;
+            ClearButtonEnabled = false;
 
             SettingProvider.Instance.GetSetting("EventScript").SetValue<string>(string.Empty, ev.Setting);
         }
