@@ -74,44 +74,38 @@ namespace EventLogging
         /// </summary>
         private void RunScript(string script, EventBase scriptEvent)
         {
-            var avoidScripting = SettingProvider.Instance.GetSetting("EventScript").GetValue<bool>("AllowScripting");
-            if (avoidScripting && SettingProvider.Instance.AllowProOption)
+            var allowScripting = SettingProvider.Instance.GetSetting("EventScript").GetValue<bool>("AllowScripting");
+            if (allowScripting && SettingProvider.Instance.AllowProOption)
             {
-                var action = new Action(() =>
+                // The script runs on the thread pool and is not awaited, so the caller returns
+                // before the script finishes. Its output and failures appear only in the log.
+                Task.Run(() =>
                 {
-                    // The script runs on the thread pool and is not awaited, so the caller returns
-                    // before the script finishes. Its output and failures appear only in the log.
-                    Task.Run(() =>
+                    try
                     {
-                        try
-                        {
-                            // The event JSON is flattened to one line and its double quotes are
-                            // backslash-escaped before it goes to the script. For example,
-                            // {"a":"b"} becomes {\"a\":\"b\"}.
-                            var pythonMessage = PythonHelper.RunScript(script,
-                                JsonConvert.SerializeObject(
-                                    scriptEvent)
-                                    .Replace("\r", "")
-                                    .Replace("\n", " ")
-                                    .Replace("\"", "\\\""));
+                        // The event JSON is flattened to one line and its double quotes are
+                        // backslash-escaped before it goes to the script. For example,
+                        // {"a":"b"} becomes {\"a\":\"b\"}.
+                        var pythonMessage = PythonHelper.RunScript(script,
+                            JsonConvert.SerializeObject(
+                                scriptEvent)
+                                .Replace("\r", "")
+                                .Replace("\n", " ")
+                                .Replace("\"", "\\\""));
 
-                            if (!string.IsNullOrEmpty(pythonMessage))
-                            {
-                                _logger.Info($"Python Script returned: {pythonMessage}");
-                            }
-
-                        }
-                        catch (Exception ex)
+                        if (!string.IsNullOrEmpty(pythonMessage))
                         {
-                            // Only the exception message is logged, so a failing script never
-                            // reaches the caller.
-                            _logger.Error($"Failed to run script {script}. Message: {ex.Message}");
+                            _logger.Info($"Python Script returned: {pythonMessage}");
                         }
-                    });
+
+                    }
+                    catch (Exception ex)
+                    {
+                        // Only the exception message is logged, so a failing script never
+                        // reaches the caller.
+                        _logger.Error($"Failed to run script {script}. Message: {ex.Message}");
+                    }
                 });
-
-
-                action();
             }
             else
                 _logger.Info($"Running scripts was not approved");
