@@ -559,10 +559,10 @@ namespace CommandAutomation
         {
             var commands = new List<Command>();
 
-            JArray arr = JArray.Parse(json);
-            foreach (JObject job in arr.Children<JObject>())
+            JArray actions = JArray.Parse(json);
+            foreach (JObject action in actions.Children<JObject>())
             {
-                var command = ConvertToCommand(job);
+                var command = ConvertToCommand(action);
                 if (command != null)
                 {
                     commands.Add(command);
@@ -572,10 +572,10 @@ namespace CommandAutomation
             return commands;
         }
 
-        private static Command ConvertToCommand(JObject job)
+        private static Command ConvertToCommand(JObject action)
         {
-            // We only use the First job since the Name and value are within this job
-            var name = job.Properties().ToList()[0].Name.ToLowerInvariant();
+            // Only the first property is used, since it holds the action's name and value
+            var name = action.Properties().ToList()[0].Name.ToLowerInvariant();
             if (name.Equals(TOKEN, StringComparison.InvariantCultureIgnoreCase))
             {
                 return null;
@@ -603,7 +603,7 @@ namespace CommandAutomation
 
             if (name.Equals(CREATEREPORT, StringComparison.InvariantCultureIgnoreCase))
             {
-                return job.First.First.ToObject<CreateReport>();
+                return action.First.First.ToObject<CreateReport>();
             }
 
             return null;
