@@ -340,9 +340,9 @@ namespace CommandAutomation
         public static List<Command> GetCommandsFromJson(string json)
         {
             List<Command> retVal = new List<Command>();
-            foreach (var job in JArray.Parse(json).Children<JObject>())
+            foreach (var action in JArray.Parse(json).Children<JObject>())
             {
-                Command command = ConvertToCommand(job);
+                Command command = ConvertToCommand(action);
                 if(command != null)
                 {
                     retVal.Add(command);
@@ -351,9 +351,9 @@ namespace CommandAutomation
             return retVal;
         }
 
-        private static Command ConvertToCommand(JObject job)
+        private static Command ConvertToCommand(JObject action)
         {
-            string commandType = job.Properties().ToList()[0].Name.ToLowerInvariant();
+            string commandType = action.Properties().ToList()[0].Name.ToLowerInvariant();
 
             if (commandType.Equals(TOKEN, StringComparison.InvariantCultureIgnoreCase))
             {
@@ -377,7 +377,7 @@ namespace CommandAutomation
             }
             else if (commandType.Equals(CREATEREPORT, StringComparison.InvariantCultureIgnoreCase))
             {
-                return job.First.First.ToObject<CreateReport>();
+                return action.First.First.ToObject<CreateReport>();
             }
 
             return null;
