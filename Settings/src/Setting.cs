@@ -111,7 +111,7 @@ namespace Settings.Setting
 
         private void ThrowNotSupportedException() => throw new NotSupportedException($"This setting does not support ReleaseTypeEnum: {_releaseType}");
 
-        public override void SetValue<T>(T beta)
+        public override void SetValue<T>(T newValue)
         {
             throw new NotImplementedException("This type can only be set hard coded");
         }
@@ -363,9 +363,9 @@ namespace Settings.Setting
         /// </summary>
         protected bool RegistryKeyExists(string specialization)
         {
-            var registryKey = Microsoft.Win32.Registry.GetValue(m_RegistryKey, SettingName + specialization, null);
+            var registryValue = Microsoft.Win32.Registry.GetValue(m_RegistryKey, SettingName + specialization, null);
 
-            return registryKey != null;
+            return registryValue != null;
 
         }
 
@@ -430,9 +430,9 @@ namespace Settings.Setting
             }
         }
 
-        protected void ValidateIsBoolean<T>(T genericType)
+        protected void ValidateIsBoolean<T>(T value)
         {
-            ValidateNotNull(genericType);
+            ValidateNotNull(value);
             ValidateIsBoolean<T>();
         }
 
@@ -448,9 +448,9 @@ namespace Settings.Setting
                 throw new NotSupportedException("This setting does not support String");
         }
 
-        protected void ValidateIsString<T>(T genericType)
+        protected void ValidateIsString<T>(T value)
         {
-            ValidateNotNull(genericType);
+            ValidateNotNull(value);
             ValidateIsString<T>();
         }
 
@@ -467,15 +467,15 @@ namespace Settings.Setting
             throw new ArgumentException(message);
         }
 
-        protected void ValidateNotNull<T>(T genericType)
+        protected void ValidateNotNull<T>(T value)
         {
             // For value types T this check never fails. It only catches null references and empty
             // nullables.
-            if (genericType == null)
+            if (value == null)
                 throw new ArgumentNullException("The provided type is null");
         }
 
-        protected void ValidateIsEnum<T>(T genericType)
+        protected void ValidateIsEnum<T>(T value)
         {
             if (!typeof(T).IsEnum)
                 throw new NotSupportedException("This setting does not support Enum");

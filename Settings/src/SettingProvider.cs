@@ -319,15 +319,15 @@ public class SettingProvider : ISetting, INotifyPropertyChanged
                 m_Logger.Error($"Exception in removing depricated registry entries: {ex.Message}");
             }
 
-            string path20 = Instance.GetSetting("Settings").GetValue<string>("ReportLocation");
-            string path20_Old = System.IO.Path.Combine(path20, "Reports", "Report Data");
+            string reportLocation = Instance.GetSetting("Settings").GetValue<string>("ReportLocation");
+            string oldReportDataPath = System.IO.Path.Combine(reportLocation, "Reports", "Report Data");
 
             try
             {
-                if (Directory.Exists(path20_Old))
+                if (Directory.Exists(oldReportDataPath))
                 {
                     // Clears only the Hidden flag and keeps the other attributes.
-                    File.SetAttributes(Path.Combine(path20, "Reports", "Report Data"), File.GetAttributes(path20_Old) & ~FileAttributes.Hidden);
+                    File.SetAttributes(oldReportDataPath, File.GetAttributes(oldReportDataPath) & ~FileAttributes.Hidden);
                 }
             }
             catch (Exception ex)
@@ -341,13 +341,13 @@ public class SettingProvider : ISetting, INotifyPropertyChanged
             {
                 // Directory.Move throws if the target already exists; both moves share one try, so
                 // a failed first move skips the second.
-                if (Directory.Exists(Path.Combine(path20, "Reports")))
+                if (Directory.Exists(Path.Combine(reportLocation, "Reports")))
                 {
-                    Directory.Move(Path.Combine(path20, "Reports"), Path.Combine(path20, "Reports - HTML"));
+                    Directory.Move(Path.Combine(reportLocation, "Reports"), Path.Combine(reportLocation, "Reports - HTML"));
                 }
-                if (Directory.Exists(Path.Combine(path20, "PDFs")))
+                if (Directory.Exists(Path.Combine(reportLocation, "PDFs")))
                 {
-                    Directory.Move(Path.Combine(path20, "PDFs"), Path.Combine(path20, "Reports - PDF"));
+                    Directory.Move(Path.Combine(reportLocation, "PDFs"), Path.Combine(reportLocation, "Reports - PDF"));
                 }
 
             }
