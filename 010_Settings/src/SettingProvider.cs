@@ -313,24 +313,24 @@ namespace Settings
 
         {
             // Remove settings older than 20.3 when depricated laste catalog key would be used
-            System.Version LastUpdate;
+            System.Version buildVersion;
             try
             {
                 // The stored text belongs to the version that ran before this start. For example,
                 // "20.3 (45) - β" is cut to "20.3", which parses as 20.3.
-                string VersionStr = this.GetSetting("BuildVersion").GetValue<string>();
-                LastUpdate = new System.Version(VersionStr.Substring(0,VersionStr.IndexOf('(')).Trim());
+                string buildVersionSetting = this.GetSetting("BuildVersion").GetValue<string>();
+                buildVersion = new System.Version(buildVersionSetting.Substring(0,buildVersionSetting.IndexOf('(')).Trim());
             }
             catch
             {
                 // Reached when the text has no "(" (IndexOf gives -1 and Substring throws) or does
                 // not parse. Treating it as 20.1 makes the cleanup below run. With no stored value
                 // at all, BuildVersion's default "20.1 (9)" also gives 20.1.
-                LastUpdate = new System.Version(20,1);
+                buildVersion = new System.Version(20,1);
             }
 
             // Clean up unused registry entries
-            if (LastUpdate < new System.Version(20,4))
+            if (buildVersion < new System.Version(20,4))
             {
 
                 // Only runs when the previous version is below 20.4. Version(20,4) leaves build
@@ -360,17 +360,17 @@ namespace Settings
                 }
 
                 // Unhide Reports folder - install critical setting
-                string ReportLocation = Instance.GetSetting("Settings").GetValue<string>("ReportLocation");
+                string reportLocation = Instance.GetSetting("Settings").GetValue<string>("ReportLocation");
                 // Built from the old folder name "Reports", so unhiding has to happen before that
                 // folder is renamed further down.
-                string ReportData = Path.Combine(ReportLocation, "Reports", "Report Data");
+                string oldReportDataPath = Path.Combine(reportLocation, "Reports", "Report Data");
 
                 try
                 {
-                    if (Directory.Exists(ReportData))
+                    if (Directory.Exists(oldReportDataPath))
                     {
                         // Clears only the Hidden flag and keeps the folder's other attributes.
-                        File.SetAttributes(Path.Combine(ReportLocation, "Reports", "Report Data"), File.GetAttributes(ReportData) & ~System.IO.FileAttributes.Hidden);
+                        File.SetAttributes(oldReportDataPath, File.GetAttributes(oldReportDataPath) & ~System.IO.FileAttributes.Hidden);
                     }
                 }
                 catch(Exception ex)
@@ -384,10 +384,10 @@ namespace Settings
                     // Both renames share one try, so an exception in the first leaves "PDFs"
                     // unrenamed. Failures in this method are only logged. Once a version of 20.4
                     // or later is stored, these steps are not attempted again.
-                    if (Directory.Exists(Path.Combine(ReportLocation, "Reports")))
-                        Directory.Move(Path.Combine(ReportLocation, "Reports"), Path.Combine(ReportLocation, "Reports - HTML"));
-                    if (Directory.Exists(Path.Combine(ReportLocation, "PDFs")))
-                        Directory.Move(Path.Combine(ReportLocation, "PDFs"), Path.Combine(ReportLocation, "Reports - PDF"));
+                    if (Directory.Exists(Path.Combine(reportLocation, "Reports")))
+                        Directory.Move(Path.Combine(reportLocation, "Reports"), Path.Combine(reportLocation, "Reports - HTML"));
+                    if (Directory.Exists(Path.Combine(reportLocation, "PDFs")))
+                        Directory.Move(Path.Combine(reportLocation, "PDFs"), Path.Combine(reportLocation, "Reports - PDF"));
                 }
                 catch (Exception ex)
                 {
@@ -1025,21 +1025,21 @@ internal class ReleaseType : SpecificSettingBase
         }
         else if (typeof(T).Equals(typeof(string)))
         {
-            string s = null;
+            string value = null;
             switch (m_ReleaseType)
             {
                 case ReleaseTypeEnum.ALPHA:
                 case ReleaseTypeEnum.RELEASE:
                 case ReleaseTypeEnum.BETA:
                     // The string form is the member name, e.g. "RELEASE".
-                    s = m_ReleaseType.ToString();
+                    value = m_ReleaseType.ToString();
                     break;
                 default:
                     this.ThrowNotSupportedException();
                     break;
             }
 
-            return (T)Convert.ChangeType(s, typeof(T));
+            return (T)Convert.ChangeType(value, typeof(T));
         }
 
         // Types other than ReleaseTypeEnum and string are rejected.
@@ -1058,8 +1058,8 @@ internal class ReleaseType : SpecificSettingBase
     /// Throws an exception because there is no registry value to set
     /// </summary>
     /// <typeparam name="T">Any</typeparam>
-    /// <param name="beta">N/A</param>
-    public override void SetValue<T>(T beta)
+    /// <param name="newValue">N/A</param>
+    public override void SetValue<T>(T newValue)
     {
         // This is hard coded anyway
         throw new NotImplementedException("This type can only be set hard coded");

@@ -198,20 +198,20 @@ namespace Settings.Setting
         }
 
         /// <summary>
-        /// Validates if the genericType is Boolean and if it is not null
+        /// Validates if the value is Boolean and if it is not null
         /// </summary>
         /// <typeparam name="T">Generic Type</typeparam>
-        /// <param name="genericType">The type to check</param>
-        protected void ValidateIsBoolean<T>(T genericType)
+        /// <param name="value">The value to check</param>
+        protected void ValidateIsBoolean<T>(T value)
         {
             // The null check runs first, so a null string raises ArgumentNullException rather than
             // a type error.
-            this.ValidateNotNull(genericType);
+            this.ValidateNotNull(value);
             this.ValidateIsBoolean<T>();
         }
 
         /// <summary>
-        /// Validates if the genericType is Boolean
+        /// Validates if the value is Boolean
         /// </summary>
         /// <typeparam name="T">Generic Type</typeparam>
         protected void ValidateIsBoolean<T>()
@@ -223,7 +223,7 @@ namespace Settings.Setting
         }
 
         /// <summary>
-        /// Validates if the genericType is String
+        /// Validates if the value is String
         /// </summary>
         /// <typeparam name="T">Generic Type</typeparam>
         protected void ValidateIsString<T>()
@@ -235,18 +235,18 @@ namespace Settings.Setting
         }
 
         /// <summary>
-        /// Validates if the genericType is String
+        /// Validates if the value is String
         /// </summary>
         /// <typeparam name="T">Generic Type</typeparam>
-        /// <param name="genericType">The type to check</param>
-        protected void ValidateIsString<T>(T genericType)
+        /// <param name="value">The value to check</param>
+        protected void ValidateIsString<T>(T value)
         {
-            this.ValidateNotNull(genericType);
+            this.ValidateNotNull(value);
             this.ValidateIsString<T>();
         }
 
         /// <summary>
-        /// Validates if the genericType is String and if it is null or empty
+        /// Validates if the value is String and if it is null or empty
         /// </summary>
         /// <typeparam name="T">Generic Type</typeparam>
         /// <param name="detail">The type to check</param>
@@ -273,12 +273,12 @@ namespace Settings.Setting
         /// Throws an exception to indicate invalid input
         /// </summary>
         /// <typeparam name="T">Generic Type</typeparam>
-        /// <param name="genericType">The type to check</param>
-        protected void ValidateNotNull<T>(T genericType)
+        /// <param name="value">The value to check</param>
+        protected void ValidateNotNull<T>(T value)
         {
             // For a non-nullable value type T this comparison is always false. Only null
             // references and empty nullables throw.
-            if (genericType == null)
+            if (value == null)
             {
                 throw new ArgumentNullException("The provided type is null");
             }
@@ -288,8 +288,8 @@ namespace Settings.Setting
         /// Throws an exception to indicate invalid input
         /// </summary>
         /// <typeparam name="T">Generic Type</typeparam>
-        /// <param name="genericType">The type to check</param>
-        protected void ValidateIsEnum<T>(T genericType)
+        /// <param name="value">The value to check</param>
+        protected void ValidateIsEnum<T>(T value)
         {
             if (!typeof(T).IsEnum)
             {
