@@ -186,54 +186,54 @@ namespace BusinessLogic
         public async void AddReportCreationJob(string[] sources, string destination, string name, string description)
         {
             // determine initial node of every entry
-            INode inew = null;
+            NodeBase node = null;
             // A single file counts only if it passes the whitelist. A path passing both the
-            // disk-root and folder tests gets a DiskNode. Anything else leaves inew null and
+            // disk-root and folder tests gets a DiskNode. Anything else leaves node null and
             // nothing happens.
             if (sources.Length == 1)
             {
                 if (FileFolderHelper.IsFile(sources[0]) && IndexingLogic.PassesWhiteListFilter(sources[0], true, IndexingLogic.GetWhiteListFilters()))
                 {
-                    inew = new FileNode(sources[0]);
+                    node = new FileNode(sources[0]);
                 }
                 else if (FileFolderHelper.IsDiskRoot(sources[0]))
                 {
-                    inew = new DiskNode(sources[0]);
+                    node = new DiskNode(sources[0]);
                 }
                 else if (FileFolderHelper.IsFolder(sources[0]))
                 {
-                    inew = new FolderNode(sources[0]);
+                    node = new FolderNode(sources[0]);
                 }
             }
             else if (sources.All(item => FileFolderHelper.IsFile(item)))
             {
                 // Files are filtered by the whitelist and may leave an empty array. All-folder
                 // input is passed unfiltered; in a mix only the files are filtered.
-                inew = new FileCollectionNode(sources.Where(item => IndexingLogic.PassesWhiteListFilter(item, true, IndexingLogic.GetWhiteListFilters())).ToArray());
+                node = new FileCollectionNode(sources.Where(item => IndexingLogic.PassesWhiteListFilter(item, true, IndexingLogic.GetWhiteListFilters())).ToArray());
             }
             else if (sources.All(item => FileFolderHelper.IsFolder(item)))
             {
-                inew = new FolderCollectionNode(sources);
+                node = new FolderCollectionNode(sources);
             }
             else
             {
-                inew = new MixedCollectionNode(sources.Where(item => FileFolderHelper.IsFolder(item) || (FileFolderHelper.IsFile(item) && IndexingLogic.PassesWhiteListFilter(item, true, IndexingLogic.GetWhiteListFilters()))).ToArray());
+                node = new MixedCollectionNode(sources.Where(item => FileFolderHelper.IsFolder(item) || (FileFolderHelper.IsFile(item) && IndexingLogic.PassesWhiteListFilter(item, true, IndexingLogic.GetWhiteListFilters()))).ToArray());
             }
             
             // execute newly added node
-            if (inew != null)
+            if (node != null)
             {
                 // CreateReport can pass a node that is still indexing; the wait loop in
                 // CreateReportCreationJobAndProcessQueue covers that case, while here indexing is
                 // already awaited.
-                await IndexNode(inew as NodeBase);
-                CreateReportCreationJobAndProcessQueue(inew, GetProjectPreferences(name, destination, description));
+                await IndexNode(node);
+                CreateReportCreationJobAndProcessQueue(node, GetProjectPreferences(name, destination, description));
 
                 // No media means no job was made. When nothing is queued or running (also true for
                 // an empty JobList), the engine resets and hands the sources to DropItem. Its node
-                // is tracked by Node_PropertyChanged, unlike inew, so State can follow the
+                // is tracked by Node_PropertyChanged, unlike this one, so State can follow the
                 // indexing.
-                if (inew.Report.Folders.Sum(f => f.Media.Count) == 0)
+                if (node.Report.Folders.Sum(f => f.Media.Count) == 0)
                 {
                     if (JobList.All(job => job.Status == JobStatus.FINISHED))
                     {
@@ -403,7 +403,7 @@ namespace BusinessLogic
                     // Percentage over all clips of all jobs, rounded half-to-even by Math.Round's
                     // default. Clip counts 10 and 30 with progress 5 and 15 give 20/40 = 50; 1 of
                     // 8 gives 12.5, which rounds to 12.
-                    Progress = Convert.ToInt32(Math.Round(((double)sumCurrentProgress / (double)totalProgress) * 100, 0));
+                    Progress = Convert.ToInt32(Math.Round(((double)sumCurrentProgress / totalProgress) * 100, 0));
                 }
                 else
                 {
@@ -422,43 +422,43 @@ namespace BusinessLogic
                 // node is built.
                 ClearNodes();
 
-                NodeBase nbase = null;
+                NodeBase node = null;
                 if (droppedItems.Length == 1)
                 {
                     if (FileFolderHelper.IsFile(droppedItems[0]) && IndexingLogic.PassesWhiteListFilter(droppedItems[0], true, IndexingLogic.GetWhiteListFilters()))
                     {
-                        nbase = new FileNode(droppedItems[0]);
+                        node = new FileNode(droppedItems[0]);
                     }
                     else if (FileFolderHelper.IsDiskRoot(droppedItems[0]))
                     {
-                        nbase = new DiskNode(droppedItems[0]);
+                        node = new DiskNode(droppedItems[0]);
                     }
                     else if (FileFolderHelper.IsFolder(droppedItems[0]))
                     {
-                        nbase = new FolderNode(droppedItems[0]);
+                        node = new FolderNode(droppedItems[0]);
                     }
                 }
                 else if (droppedItems.All(item => FileFolderHelper.IsFile(item)))
                 {
-                    nbase = new FileCollectionNode(droppedItems.Where(item => IndexingLogic.PassesWhiteListFilter(item, true, IndexingLogic.GetWhiteListFilters())).ToArray());
+                    node = new FileCollectionNode(droppedItems.Where(item => IndexingLogic.PassesWhiteListFilter(item, true, IndexingLogic.GetWhiteListFilters())).ToArray());
                 }
                 else if (droppedItems.All(item => FileFolderHelper.IsFolder(item)))
                 {
-                    nbase = new FolderCollectionNode(droppedItems);
+                    node = new FolderCollectionNode(droppedItems);
                 }
                 else
                 {
-                    nbase = new MixedCollectionNode(droppedItems.Where(item => FileFolderHelper.IsFolder(item) || (FileFolderHelper.IsFile(item) && IndexingLogic.PassesWhiteListFilter(item, true, IndexingLogic.GetWhiteListFilters()))).ToArray());
+                    node = new MixedCollectionNode(droppedItems.Where(item => FileFolderHelper.IsFolder(item) || (FileFolderHelper.IsFile(item) && IndexingLogic.PassesWhiteListFilter(item, true, IndexingLogic.GetWhiteListFilters()))).ToArray());
                 }
 
-                if (nbase != null)
+                if (node != null)
                 {
                     // Subscribe before indexing starts so the first INDEXING change reaches
                     // Node_PropertyChanged. IndexNode is not awaited; DropItem returns while
                     // indexing runs.
-                    nbase.PropertyChanged += Node_PropertyChanged;
-                    SourceNodes.Add(nbase);
-                    this.IndexNode(nbase);
+                    node.PropertyChanged += Node_PropertyChanged;
+                    SourceNodes.Add(node);
+                    this.IndexNode(node);
                 }
             }
         }
