@@ -105,14 +105,14 @@ namespace BusinessLogic.Codecs
                     IFolder rFolder = AddFolderToReport(directory, ref report, mediaFolderName + ".RDC");
 
                     // Clip Entry
-                    FileInfo rmdInfo = new FileInfo(r3dMediaFiles[0]);
+                    FileInfo firstFileInfo = new FileInfo(r3dMediaFiles[0]);
                     rFolder.Media.Add(new Clip
                     {
                         IndexedCodec = this,
                         ClipName = mediaFolderName,
                         FileName = r3dMediaFiles[0],
                         Size = size,
-                        CreationDate = rmdInfo.CreationTimeUtc
+                        CreationDate = firstFileInfo.CreationTimeUtc
                     });
                     report.Summary.ClipCount++;
                     report.Summary.Size += size;
@@ -136,7 +136,7 @@ namespace BusinessLogic.Codecs
                 var mxfVideoFiles = new List<string>(mediaFiles.Where(file => mxfVideoRegex.Match(Path.GetFileName(file)).Success).OrderBy(file => file));
                 // This captures the digits just before ".mxf", which tie a video file to its audio
                 // file.
-                var securityRegex = new Regex(@"(?<index>[0-9]+)\.mxf", RegexOptions.IgnoreCase);
+                var indexRegex = new Regex(@"(?<index>[0-9]+)\.mxf", RegexOptions.IgnoreCase);
                 long size = mxfVideoFiles.Sum(mxfVideoFile => (new FileInfo(mxfVideoFile)).Length);
 
                 if (mxfVideoFiles.Count > 0)
@@ -145,8 +145,8 @@ namespace BusinessLogic.Codecs
                     IFolder rFolder = AddFolderToReport(directory, ref report, mediaFolderName + ".RDC");
 
                     // Clip Entry
-                    FileInfo rmdInfo = new FileInfo(mxfVideoFiles[0]);
-                    string audioIndex = securityRegex.Match(Path.GetFileName(mxfVideoFiles[0])).Groups["index"].Value;
+                    FileInfo firstFileInfo = new FileInfo(mxfVideoFiles[0]);
+                    string audioIndex = indexRegex.Match(Path.GetFileName(mxfVideoFiles[0])).Groups["index"].Value;
                     var mxfAudioRegex = new Regex($@"{Regex.Escape(mediaFolderName)}_A[0-9]+_{audioIndex}\.mxf", RegexOptions.IgnoreCase);
                     // The audio file is the first A file that has the same index as the first
                     // video file, and it is null when there is none.
@@ -157,7 +157,7 @@ namespace BusinessLogic.Codecs
                         ClipName = mediaFolderName,
                         FileName = mxfVideoFiles[0],
                         Size = size,
-                        CreationDate = rmdInfo.CreationTimeUtc,
+                        CreationDate = firstFileInfo.CreationTimeUtc,
                         AudioFileName = audioFile
                     });
                     report.Summary.ClipCount++;
@@ -188,14 +188,14 @@ namespace BusinessLogic.Codecs
                     IFolder rFolder = AddFolderToReport(directory, ref report, mediaFolderName + ".RDC");
 
                     // Clip Entry
-                    FileInfo rmdInfo = new FileInfo(movFiles[0]);
+                    FileInfo firstFileInfo = new FileInfo(movFiles[0]);
                     rFolder.Media.Add(new Clip
                     {
                         IndexedCodec = this,
                         ClipName = mediaFolderName,
                         FileName = movFiles[0],
                         Size = size,
-                        CreationDate = rmdInfo.CreationTimeUtc
+                        CreationDate = firstFileInfo.CreationTimeUtc
                     });
                     report.Summary.ClipCount++;
                     report.Summary.Size += size;
