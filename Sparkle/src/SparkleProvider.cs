@@ -86,8 +86,8 @@ namespace Sparkle
         public async Task<bool> CheckForUpdates()
         {
             // Any status other than UpdateAvailable, including a failed check, yields false.
-            var getupdates = await m_NetSparkle.CheckForUpdatesQuietly();
-            return getupdates.Status == UpdateStatus.UpdateAvailable;
+            var updateInfo = await m_NetSparkle.CheckForUpdatesQuietly();
+            return updateInfo.Status == UpdateStatus.UpdateAvailable;
         }
     }
 }
