@@ -98,7 +98,7 @@ namespace ZaldeRen
             {
                 Name = "RollingFileAppender",
                 Encoding = Encoding.UTF8,
-                File = Path.Combine(SettingProvider.Instance.ApplicationDataFolder, "ZaldeRen.log"),
+                File = Path.Combine(SettingProvider.Instance.ApplicationDataFolder, SettingProvider.ZALDERENLOG),
                 Layout = patternLayout,
                 Threshold = SettingProvider.Instance.AppReleaseType == FenleNex.Win.SharedDependencies.UpdateController.Types.ReleaseTypeEnum.Gamma ? Level.Info : Level.All,
                 MaxSizeRollBackups = 1,
@@ -295,7 +295,7 @@ namespace ZaldeRen
                 sentryEvent,
                 ShowSentryFeedbackDialog,
                 dispatcherInvoke,
-                Path.Combine(new string[] { SettingProvider.Instance.CrashReportsFolder }),
+                SettingProvider.Instance.CrashReportsFolder,
                 RestartApp,
                 LicenseController.Instance.LicenseInformation.Email,
                 SettingProvider.Instance.AppReleaseType.ToString()

@@ -46,8 +46,8 @@ namespace ZaldeRen
             InitializeComponent();
             DataContext = this;
 
-            ReportEngineProvider.Instance.IReportEngine.PropertyChanged += IZalderenEngine_PropertyChanged;
-            ReportEngineProvider.Instance.IReportEngine.UserAlertEvent += IZalderenEngine_UserAlertEvent;
+            ReportEngineProvider.Instance.IReportEngine.PropertyChanged += ReportEngine_PropertyChanged;
+            ReportEngineProvider.Instance.IReportEngine.UserAlertEvent += ReportEngine_UserAlertEvent;
             DropZoneSource.NodeItemsControl.ItemsSource = ReportEngineProvider.Instance.IReportEngine.SourceNodes;
 
             BusinessLogic.Alert.AlertProvider.Instance.AlertEvent += BusinessLogic_AlertEvent;
@@ -215,13 +215,13 @@ namespace ZaldeRen
             // After cancelling, wait at most 5000 ms for the engine to leave INDEXING/PROCESSING_MEDIA,
             // checking every 100 ms (about 50 checks). When time runs out the quit goes ahead
             // anyway.
-            var sw = Stopwatch.StartNew();
-            while (sw.ElapsedMilliseconds < 5000 && ReportEngineProvider.Instance.IReportEngine.State.In(BusinessLogic.Interfaces.ProcessingState.INDEXING, BusinessLogic.Interfaces.ProcessingState.PROCESSING_MEDIA))
+            var stopwatch = Stopwatch.StartNew();
+            while (stopwatch.ElapsedMilliseconds < 5000 && ReportEngineProvider.Instance.IReportEngine.State.In(BusinessLogic.Interfaces.ProcessingState.INDEXING, BusinessLogic.Interfaces.ProcessingState.PROCESSING_MEDIA))
             {
                 // Nothing ever signals this event, so WaitOne only acts as a 100 ms pause, and the
                 // calling thread is blocked for the whole wait. Each pass disposes its event.
-                using var mutex = new ManualResetEvent(false);
-                mutex.WaitOne(100);
+                using var pause = new ManualResetEvent(false);
+                pause.WaitOne(100);
             }
 
             // Window_Closing cancels every close and sends it back to CloseApplication, so it is
@@ -232,10 +232,10 @@ namespace ZaldeRen
             {
                 // When restarting, a new process of the same executable is started with the
                 // argument "restart" before this one shuts down.
-                Process p = new Process();
-                p.StartInfo.FileName = Process.GetCurrentProcess().MainModule.FileName;
-                p.StartInfo.Arguments = "restart";
-                p.Start();
+                Process process = new Process();
+                process.StartInfo.FileName = Process.GetCurrentProcess().MainModule.FileName;
+                process.StartInfo.Arguments = "restart";
+                process.Start();
             }
 
             // Shutdown is marshalled to the application dispatcher because this can be reached
@@ -263,7 +263,7 @@ namespace ZaldeRen
         #endregion
 
         #region IBusinessLogic Callbacks 
-        void IZalderenEngine_UserAlertEvent(object sender, string alertTitle, string alertDescription)
+        void ReportEngine_UserAlertEvent(object sender, string alertTitle, string alertDescription)
         {
             Dispatcher.Invoke(() =>
             {
@@ -271,7 +271,7 @@ namespace ZaldeRen
             });
         }
 
-        void IZalderenEngine_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        void ReportEngine_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
 
         }
@@ -739,7 +739,7 @@ namespace ZaldeRen
             else if (SettingProvider.Instance.LicenseState == LicenseState.Valid)
             {
                 result.State = RibbonState.LicensedUser;
-                string accountHolderFullName = string.Empty;
+                string accountHolderLastname = string.Empty;
 
                 if (!string.IsNullOrEmpty(LicenseController.Instance.LicenseInformation.AccountHolderFirstname))
                 {
@@ -752,13 +752,13 @@ namespace ZaldeRen
 
                 if (!string.IsNullOrEmpty(LicenseController.Instance.LicenseInformation.AccountHolderLastname))
                 {
-                    accountHolderFullName = System.Web.HttpUtility
+                    accountHolderLastname = System.Web.HttpUtility
                         .UrlDecode(LicenseController.Instance.LicenseInformation.AccountHolderLastname).Trim();
                 }
 
-                if (!string.IsNullOrWhiteSpace(accountHolderFullName))
+                if (!string.IsNullOrWhiteSpace(accountHolderLastname))
                 {
-                    result.SecondLine = accountHolderFullName;
+                    result.SecondLine = accountHolderLastname;
                 }
 
                 if (LicenseController.Instance.LicenseInformation.PaidUpdatesState == PaidUpdatesState.UpdatesAllowed)

@@ -347,12 +347,12 @@ namespace ZaldeRen
         private void ProjectLogo_AddImageClick(object sender, EventArgs e)
         {
             // Allow user to select an image
-            var selectedFolder = WpfDialogs.SelectItemsDialog(false, string.Empty, false, Dispatcher.CurrentDispatcher);
+            var selectedFiles = WpfDialogs.SelectItemsDialog(false, string.Empty, false, Dispatcher.CurrentDispatcher);
             // Activate brings the settings window back to the front after the picker dialog
             // closes.
             Activate();
 
-            if (selectedFolder is not null && selectedFolder.Length > 0 && File.Exists(selectedFolder[0]))
+            if (selectedFiles is not null && selectedFiles.Length > 0 && File.Exists(selectedFiles[0]))
             {
                 //Copy image and save file name
                 try
@@ -360,8 +360,8 @@ namespace ZaldeRen
                     // The copy always has the fixed base name plus the source extension, so a new
                     // logo with the same extension overwrites the old one. A different extension
                     // leaves the old file behind, while the setting points only at the new one.
-                    File.Copy(selectedFolder[0], Path.Combine(SettingProvider.Instance.ApplicationDataFolder, "ProjectLogo" + Path.GetExtension(selectedFolder[0])), true);
-                    SettingProvider.Instance.GetSetting("Project").SetValue("ProjectLogo" + Path.GetExtension(selectedFolder[0]), "Logo");
+                    File.Copy(selectedFiles[0], Path.Combine(SettingProvider.Instance.ApplicationDataFolder, "ProjectLogo" + Path.GetExtension(selectedFiles[0])), true);
+                    SettingProvider.Instance.GetSetting("Project").SetValue("ProjectLogo" + Path.GetExtension(selectedFiles[0]), "Logo");
                     NotifyPropertyChanged("ProjectLogo");
                 }
                 catch (Exception ex)
@@ -580,7 +580,7 @@ namespace ZaldeRen
         /// </summary>
         private void LoadColorConversionOptions()
         {
-            var ProColorConversionOptionsDisabled = !SettingProvider.Instance.AllowProOption;
+            var proColorConversionOptionsDisabled = !SettingProvider.Instance.AllowProOption;
 
             if (!Directory.Exists(SettingProvider.Instance.LUTsFolder))
             {
@@ -602,12 +602,12 @@ namespace ZaldeRen
             ColorConversionOptions.Add(noColorConversionOption);
 
             // Add "Rec709" option 
-            var rec709Option = new Rec709ColorConversionViewModel(Zalderen.SettingsColorConversionItemRec709Selected, ProColorConversionOptionsDisabled);
+            var rec709Option = new Rec709ColorConversionViewModel(Zalderen.SettingsColorConversionItemRec709Selected, proColorConversionOptionsDisabled);
             ColorConversionOptions.Add(rec709Option);
 
             // Grab LUT files from directory. Sort and add them to the list 
             var lutFiles = Directory.GetFiles(SettingProvider.Instance.LUTsFolder, "*.cube", SearchOption.AllDirectories)
-                .Select(f => new LUTViewModel(Path.GetFullPath(f), Path.GetFileNameWithoutExtension(f), ProColorConversionOptionsDisabled))
+                .Select(f => new LUTViewModel(Path.GetFullPath(f), Path.GetFileNameWithoutExtension(f), proColorConversionOptionsDisabled))
                 .OrderBy(lutFile => lutFile.DisplayName)
                 .ToList();
 

@@ -52,8 +52,8 @@ namespace ZalderenWPF
             InitializeComponent();
             
             //Set Up status bar Bindings
-            ReportEngineProvider.Instance.IReportEngine.PropertyChanged += IZalderenEngine_PropertyChanged;
-            ReportEngineProvider.Instance.IReportEngine.UserAlertEvent += IZalderenEngine_UserAlertEvent;
+            ReportEngineProvider.Instance.IReportEngine.PropertyChanged += ReportEngine_PropertyChanged;
+            ReportEngineProvider.Instance.IReportEngine.UserAlertEvent += ReportEngine_UserAlertEvent;
             DropZoneSource.NodeItemsControl.ItemsSource = ReportEngineProvider.Instance.IReportEngine.SourceNodes;
             
 
@@ -176,9 +176,9 @@ namespace ZalderenWPF
 
         #endregion
 
-        #region IZalderenEngine Events
+        #region ReportEngine Events
 
-        private void IZalderenEngine_UserAlertEvent(object sender, string alertTitle, string alertDescription)
+        private void ReportEngine_UserAlertEvent(object sender, string alertTitle, string alertDescription)
         {
             // Shows the alert on the window's dispatcher thread, so the engine may raise this
             // event from another thread.
@@ -188,7 +188,7 @@ namespace ZalderenWPF
             });
         }
 
-        private void IZalderenEngine_PropertyChanged(object sender,
+        private void ReportEngine_PropertyChanged(object sender,
             PropertyChangedEventArgs e)
         {
         }

@@ -25,11 +25,11 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
 		/// </summary>
 		public static void SetLeft(UIElement element, double value)
 		{
-			Control td = element as Control;
-			if (td != null)
+			Control control = element as Control;
+			if (control != null)
 			{
-				Thickness th = td.Padding;
-                td.Padding = new Thickness(value, th.Top, th.Right, th.Bottom);
+				Thickness padding = control.Padding;
+                control.Padding = new Thickness(value, padding.Top, padding.Right, padding.Bottom);
 			}
 		}
 		public static double GetLeft(UIElement element)
@@ -41,8 +41,8 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
 		{
 			// The 'as' cast returns null for a non-Control target, so the change is dropped
 			// without an error.
-			Control td = obj as Control;
-			if (td != null)
+			Control control = obj as Control;
+			if (control != null)
 			{
 				// Any exception while updating the Padding, such as a failed cast of NewValue, is
 				// swallowed and the Padding stays as it was.
@@ -50,9 +50,9 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
 				{
 					// Thickness is a struct, so the edited copy has to be assigned back to Padding
 					// before the control sees it.
-					Thickness th = td.Padding;
-					th.Left = (double)args.NewValue;
-					td.Padding = th;
+					Thickness padding = control.Padding;
+					padding.Left = (double)args.NewValue;
+					control.Padding = padding;
 				}
 				catch { }
 			}
@@ -60,11 +60,11 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
 
 		public static void SetTop(UIElement element, double value)
 		{
-			Control td = element as Control;
-			if (td != null)
+			Control control = element as Control;
+			if (control != null)
 			{
-				Thickness th = td.Padding;
-                td.Padding = new Thickness(th.Left, value, th.Right, th.Bottom);
+				Thickness padding = control.Padding;
+                control.Padding = new Thickness(padding.Left, value, padding.Right, padding.Bottom);
 			}
 		}
 		public static double GetTop(UIElement element)
@@ -74,14 +74,14 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
 		private static void OnTopPropertyChanged(DependencyObject obj,
                                                   DependencyPropertyChangedEventArgs args)
 		{
-			Control td = obj as Control;
-			if (td != null)
+			Control control = obj as Control;
+			if (control != null)
 			{
 				try
 				{
-					Thickness th = td.Padding;
-					th.Top = (double)args.NewValue;
-					td.Padding = th;
+					Thickness padding = control.Padding;
+					padding.Top = (double)args.NewValue;
+					control.Padding = padding;
 				}
 				catch { }
 			}
@@ -89,11 +89,11 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
 
 		public static void SetRight(UIElement element, double value)
 		{
-			Control td = element as Control;
-			if (td != null)
+			Control control = element as Control;
+			if (control != null)
 			{
-				Thickness th = td.Padding;
-                td.Padding = new Thickness(th.Left, th.Top, value, th.Bottom);
+				Thickness padding = control.Padding;
+                control.Padding = new Thickness(padding.Left, padding.Top, value, padding.Bottom);
 			}
 		}
 		public static double GetRight(UIElement element)
@@ -103,14 +103,14 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
 		private static void OnRightPropertyChanged(DependencyObject obj,
                                                   DependencyPropertyChangedEventArgs args)
 		{
-			Control td = obj as Control;
-			if (td != null)
+			Control control = obj as Control;
+			if (control != null)
 			{
 				try
 				{
-					Thickness th = td.Padding;
-					th.Right = (double)args.NewValue;
-					td.Padding = th;
+					Thickness padding = control.Padding;
+					padding.Right = (double)args.NewValue;
+					control.Padding = padding;
 				}
 				catch { }
 			}
@@ -118,11 +118,11 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
 
 		public static void SetBottom(UIElement element, double value)
 		{
-			Control td = element as Control;
-			if (td != null)
+			Control control = element as Control;
+			if (control != null)
 			{
-				Thickness th = td.Padding;
-                td.Padding = new Thickness(th.Left, th.Top, th.Right, value);
+				Thickness padding = control.Padding;
+                control.Padding = new Thickness(padding.Left, padding.Top, padding.Right, value);
 			}
 		}
 		public static double GetBottom(UIElement element)
@@ -132,14 +132,14 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
 		private static void OnBottomPropertyChanged(DependencyObject obj,
                                                   DependencyPropertyChangedEventArgs args)
 		{
-			Control td = obj as Control;
-			if (td != null)
+			Control control = obj as Control;
+			if (control != null)
 			{
 				try
 				{
-					Thickness th = td.Padding;
-					th.Bottom = (double)args.NewValue;
-					td.Padding = th;
+					Thickness padding = control.Padding;
+					padding.Bottom = (double)args.NewValue;
+					control.Padding = padding;
 				}
 				catch { }
 			}

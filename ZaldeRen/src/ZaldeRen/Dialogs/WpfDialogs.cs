@@ -29,7 +29,7 @@ namespace ZaldeRen.Dialogs
             }
 
             List<String> existingItems = new List<String>();
-            Action f = new Action(() =>
+            Action showDialog = new Action(() =>
             {
                 
                 if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
@@ -49,7 +49,7 @@ namespace ZaldeRen.Dialogs
             });
             // Shown through the given dispatcher so the modal picker runs on its UI thread while
             // the caller waits.
-            dispatcher.Invoke(DispatcherPriority.Normal, f);
+            dispatcher.Invoke(DispatcherPriority.Normal, showDialog);
 
             return existingItems.ToArray();
         }
@@ -75,7 +75,7 @@ namespace ZaldeRen.Dialogs
                 dialog.InitialDirectory = rootPath;
             }
 
-            Action f = new Action(() =>
+            Action showDialog = new Action(() =>
             {
                 if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
                 {
@@ -87,7 +87,7 @@ namespace ZaldeRen.Dialogs
                     defaultFileName = null;
                 }
             });
-            dispatcher.Invoke(DispatcherPriority.Normal, f);
+            dispatcher.Invoke(DispatcherPriority.Normal, showDialog);
 
             try
             {
