@@ -73,7 +73,7 @@ namespace FenleNex.Controls
             NodeEntityMenuRightClick.MouseMove += this.NodeEntityMenu_MouseMove;
 
 
-            ((INotifyPropertyChanged)node).PropertyChanged += Node_PropertyChanged;
+            node.PropertyChanged += Node_PropertyChanged;
             NodeName = node.StandardLabel;
             SetNodeInfo(IsActive);
         }

@@ -115,7 +115,7 @@ namespace FenleNex.Controls
             this.ReportCreationJob = this.DataContext as IReportCreationJob;
             SetStatusInformation();
 
-            ((INotifyPropertyChanged)ReportCreationJob).PropertyChanged += ReportCreationJob_PropertyChanged;
+            ReportCreationJob.PropertyChanged += ReportCreationJob_PropertyChanged;
         }
 
         /// <summary>
@@ -149,13 +149,9 @@ namespace FenleNex.Controls
         }
         private void SetStatusInformation()
         {
-            bool infoLinkActive = false;
-            bool ellipsisVisible = false;
-            string statusInformation = string.Empty;
-
-            InfoLinkActive = infoLinkActive;
-            EllipsisVisible = ellipsisVisible;
-            StatusInformation = statusInformation;           
+            InfoLinkActive = false;
+            EllipsisVisible = false;
+            StatusInformation = string.Empty;           
 
         }
 

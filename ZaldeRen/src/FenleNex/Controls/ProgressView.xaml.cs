@@ -44,7 +44,7 @@ namespace FenleNex.Controls
         {
             InitializeComponent();
 
-            ((INotifyPropertyChanged)ReportEngineProvider.Instance.IReportEngine).PropertyChanged += IReportEngine_PropertyChanged;
+            ReportEngineProvider.Instance.IReportEngine.PropertyChanged += IReportEngine_PropertyChanged;
         }
 
         private void IReportEngine_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -269,7 +269,7 @@ namespace ZaldeRen.Dialogs
                 return (MessageBoxResult)Application.Current.Dispatcher.Invoke(delegate 
                 {
                     m_AlertDialog = new AlertDialog(owner is null ? null : Window.GetWindow(owner), title, description, buttons, alertOptOut);
-                    m_Result = 0;
+                    m_Result = (int)MessageBoxResult.None;
                     m_AlertDialog.ShowDialog();
                     return m_Result;
                 });
@@ -354,15 +354,15 @@ namespace ZaldeRen.Dialogs
                 m_Result = m_ReturnValues[(int)(sender as Button).Tag];
 
             else if (sender == this.ButtonOk)
-                m_Result = 1;
+                m_Result = (int)MessageBoxResult.OK;
             else if (sender == this.ButtonYes)
-                m_Result = 6;
+                m_Result = (int)MessageBoxResult.Yes;
             else if (sender == this.ButtonNo)
-                m_Result = 7;
+                m_Result = (int)MessageBoxResult.No;
             else if (sender == this.ButtonCancel)
-                m_Result = 2;
+                m_Result = (int)MessageBoxResult.Cancel;
             else
-                m_Result = 0;
+                m_Result = (int)MessageBoxResult.None;
 
             // When kept open, the static m_AlertDialog is not cleared and the window stays up
             // after its action has run.

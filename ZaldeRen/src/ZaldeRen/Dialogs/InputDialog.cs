@@ -162,7 +162,7 @@ namespace ZaldeRen.Dialogs
             bool valid = ValidateInput(txtInput.Text);
             // Enter submits when the input is valid; otherwise it cancels, but only if a Cancel
             // button is shown.
-            if (e.Key == Key.Enter || e.Key == Key.Enter)
+            if (e.Key == Key.Enter)
             {
                 if (valid)
                     Button_Click(ButtonOk, new RoutedEventArgs());

@@ -67,21 +67,21 @@ namespace ZaldeRen.Dialogs
             if (e.OldValue is InputField oldInputField) oldInputField.PropertyChanged -= InputDetails_PropertyChanged;
             if (this.DataContext is InputField)
             {
-                InputField _InputField = DataContext as InputField;
-                _InputField.PropertyChanged += InputDetails_PropertyChanged;
+                InputField inputField = DataContext as InputField;
+                inputField.PropertyChanged += InputDetails_PropertyChanged;
                 // Value is reset to the default before the text box shows it, so both start equal.
-                _InputField.Value = _InputField.DefaultValue;
-                this.txtInput.CueBanner = _InputField.CueBanner;
-                this.txtInput.Text = _InputField.DefaultValue;
-                this.ValidationHelpText.Text = _InputField.ValidationHelpText;
+                inputField.Value = inputField.DefaultValue;
+                this.txtInput.CueBanner = inputField.CueBanner;
+                this.txtInput.Text = inputField.DefaultValue;
+                this.ValidationHelpText.Text = inputField.ValidationHelpText;
                 // Caret goes to the end of the default text, for example index 5 for "hello".
                 this.txtInput.CaretIndex = this.txtInput.Text.Length;
                 // Equal MinLines and MaxLines fix the box height to NumberOfLines rows.
-                this.txtInput.MinLines = _InputField.NumberOfLines;
-                this.txtInput.MaxLines = _InputField.NumberOfLines;
+                this.txtInput.MinLines = inputField.NumberOfLines;
+                this.txtInput.MaxLines = inputField.NumberOfLines;
                 // Return is accepted only for multi-line fields; single-line fields use Enter to
                 // confirm.
-                if (_InputField.NumberOfLines > 1)
+                if (inputField.NumberOfLines > 1)
                 {
                     this.txtInput.AcceptsReturn = true;
                 }
@@ -107,7 +107,7 @@ namespace ZaldeRen.Dialogs
         private void TxtInput_KeyUp(Object sender, KeyEventArgs e)
         {
             (this.DataContext as InputField).Value = txtInput.Text;
-            if (e.Key == Key.Enter || e.Key == Key.Enter)
+            if (e.Key == Key.Enter)
             {
                 // Enter confirms only single-line valid input; in multi-line fields Enter inserts
                 // a newline.

@@ -89,7 +89,7 @@ namespace ZaldeRen.Dialogs
             {
                 // Swallowing Enter and Escape at window level keeps IsDefault from firing OK past
                 // validation; fields handle them in KeyUp.
-                e.Handled = e.Key == Key.Enter || e.Key == Key.Enter || e.Key == Key.Escape;
+                e.Handled = e.Key == Key.Enter || e.Key == Key.Escape;
             }
         }
 
@@ -241,8 +241,8 @@ namespace ZaldeRen.Dialogs
         {
             // Focuses the first field with no default value, so the user starts where input is
             // still needed.
-            InputField _input = m_InputDetails.FirstOrDefault(field => string.IsNullOrEmpty(field.DefaultValue));
-            if (_input != null) _input.Focus();
+            InputField firstEmptyField = m_InputDetails.FirstOrDefault(field => string.IsNullOrEmpty(field.DefaultValue));
+            if (firstEmptyField != null) firstEmptyField.Focus();
             
         }
     }

@@ -20,7 +20,7 @@ namespace ZaldeRen.UiUtils
                 // Unhooks the old child first so a replaced child stops updating this tracker.
                 if (base.Child != null)
                 {
-                    base.Child.MouseMove -= _controlledObject_MouseMove;
+                    base.Child.MouseMove -= Child_MouseMove;
                 }
 
                 base.Child = value;
@@ -28,16 +28,15 @@ namespace ZaldeRen.UiUtils
                 // A null child leaves no handler attached and MousePosition keeps its last value.
                 if (base.Child != null)
                 {
-                    base.Child.MouseMove += _controlledObject_MouseMove;
+                    base.Child.MouseMove += Child_MouseMove;
                 }
             }
         }
 
-        private void _controlledObject_MouseMove(object sender, MouseEventArgs e)
+        private void Child_MouseMove(object sender, MouseEventArgs e)
         {
             // Position is relative to the child, not to the decorator.
-            var p = e.GetPosition(base.Child);
-            this.MousePosition = p;
+            this.MousePosition = e.GetPosition(base.Child);
         }
 
         /// <summary>

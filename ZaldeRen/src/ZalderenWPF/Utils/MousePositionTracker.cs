@@ -22,21 +22,20 @@ namespace ZalderenWPF.Utils
                 // Unhooks the old child first; otherwise a replaced child keeps moving this
                 // tracker's position and stays referenced by it.
                 if (base.Child != null)
-                    base.Child.MouseMove -= _controlledObject_MouseMove;
+                    base.Child.MouseMove -= Child_MouseMove;
 
                 base.Child = value;
                 if (base.Child != null)
-                    base.Child.MouseMove += _controlledObject_MouseMove;
+                    base.Child.MouseMove += Child_MouseMove;
             }
         }
         /// <summary>
         /// The position is relative to the child's top-left corner. It updates only while the mouse
         /// moves over the child and keeps its last value after the mouse leaves.
         /// </summary>
-        private void _controlledObject_MouseMove(object sender, MouseEventArgs e)
+        private void Child_MouseMove(object sender, MouseEventArgs e)
         {
-            Point pos = e.GetPosition(base.Child);
-            MousePosition = pos;
+            MousePosition = e.GetPosition(base.Child);
         }
         /// <summary>
         /// Stored as a dependency property so bindings can read it. It is (0,0) until the first

@@ -138,14 +138,14 @@ namespace ZaldeRen.Settings.Scripting
                 }
 
                 // No null check: this assumes an event is selected.
-                var ev = SelectedEvent;
+                var selectedEvent = SelectedEvent;
 
-                ev.ScriptPath = scriptPath;
+                selectedEvent.ScriptPath = scriptPath;
                 ClearButtonEnabled = true;
 
                 // The view model is updated before the stored setting, so a failing save leaves
                 // them out of step.
-                SettingProvider.Instance.GetSetting("EventScript").SetValue<string>(scriptPath, ev.Setting);
+                SettingProvider.Instance.GetSetting("EventScript").SetValue<string>(scriptPath, selectedEvent.Setting);
             }
         }
 
@@ -154,12 +154,12 @@ namespace ZaldeRen.Settings.Scripting
         /// </summary>
         private void ClearScriptFile()
         {
-            var ev = SelectedEvent;
+            var selectedEvent = SelectedEvent;
 
-            ev.ScriptPath = string.Empty;
+            selectedEvent.ScriptPath = string.Empty;
             ClearButtonEnabled = false;
 
-            SettingProvider.Instance.GetSetting("EventScript").SetValue<string>(string.Empty, ev.Setting);
+            SettingProvider.Instance.GetSetting("EventScript").SetValue<string>(string.Empty, selectedEvent.Setting);
         }
 
         private void SetAllowScripting()
