@@ -88,7 +88,7 @@ namespace ZalderenWPF.Dialogs {
                 this() {
             // If WPF refuses this owner, the dialog is centred on the screen rather than left
             // unplaced.
-            if ((owner == null)) {
+            if (owner == null) {
                 this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             }
             else {
@@ -147,7 +147,7 @@ namespace ZalderenWPF.Dialogs {
             InputDialog.m_ReturnValue = null;
             // A null owner centres the dialog on the screen; otherwise it is placed on the owner's
             // containing window.
-            InputDialog.m_InputDialog = new InputDialog((owner != null ? GetWindow(owner) : null), title, description, buttonOkText, buttonCancelText, validationRule, defaultValue);
+            InputDialog.m_InputDialog = new InputDialog(owner != null ? GetWindow(owner) : null, title, description, buttonOkText, buttonCancelText, validationRule, defaultValue);
             InputDialog.m_InputDialog.ShowDialog();
             return InputDialog.m_ReturnValue;
         }
@@ -160,18 +160,18 @@ namespace ZalderenWPF.Dialogs {
                     string defaultValue = "", 
                     MessageBoxButton buttons = MessageBoxButton.OKCancel) {
             InputDialog.m_ReturnValue = null;
-            InputDialog.m_InputDialog = new InputDialog((owner != null ? GetWindow(owner) : null), title, description, validationRule, defaultValue, buttons);
+            InputDialog.m_InputDialog = new InputDialog(owner != null ? GetWindow(owner) : null, title, description, validationRule, defaultValue, buttons);
             InputDialog.m_InputDialog.ShowDialog();
             return InputDialog.m_ReturnValue;
         }
         
         private void Button_Click(object sender, RoutedEventArgs e) {
-            if ((sender == this.ButtonOk)) {
+            if (sender == this.ButtonOk) {
                 InputDialog.m_ReturnValue = this.txtInput.Text;
             }
             // The field is null when the window was built through the public constructor, so this
             // instance is closed instead.
-            if ((InputDialog.m_InputDialog == null)) {
+            if (InputDialog.m_InputDialog == null) {
                 InputDialog.m_InputDialog = this;
             }
             InputDialog.m_InputDialog.Close();
@@ -179,7 +179,7 @@ namespace ZalderenWPF.Dialogs {
         }
         
         private void NotifyPropertyChanged([CallerMemberName()] string propertyName = "") {
-            if ((this.PropertyChanged != null)) {
+            if (this.PropertyChanged != null) {
                 this.PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
         }
@@ -190,20 +190,19 @@ namespace ZalderenWPF.Dialogs {
         /// </summary>
         private void TxtInput_KeyUp(object sender, System.Windows.Input.KeyEventArgs e) {
             bool isValid = ValidateInput(this.txtInput.Text);
-            if (((e.Key == Key.Enter) 
-                        || (e.Key == Key.Enter))) {
+            if (e.Key == Key.Enter) {
                 // Enter with invalid input cancels under OKCancel; with OK alone it does nothing,
                 // so the dialog stays open.
                 if (isValid) {
                     this.Button_Click(this.ButtonOk, new RoutedEventArgs());
                 }
-                else if ((InputDialog.m_MessageBoxButton == MessageBoxButton.OKCancel)) {
+                else if (InputDialog.m_MessageBoxButton == MessageBoxButton.OKCancel) {
                     this.Button_Click(this.ButtonCancel, new RoutedEventArgs());
                 }
             }
             // Escape cancels only when a Cancel button exists.
-            if (((e.Key == System.Windows.Input.Key.Escape) 
-                        && (InputDialog.m_MessageBoxButton == MessageBoxButton.OKCancel))) {
+            if (e.Key == System.Windows.Input.Key.Escape 
+                        && InputDialog.m_MessageBoxButton == MessageBoxButton.OKCancel) {
                 this.Button_Click(this.ButtonCancel, new RoutedEventArgs());
             }
         }
@@ -214,7 +213,7 @@ namespace ZalderenWPF.Dialogs {
         /// </summary>
         private bool ValidateInput(string input) {
             bool isValid = !string.IsNullOrEmpty(input);
-            if ((this.m_ValidationRule != null)) {
+            if (this.m_ValidationRule != null) {
                 isValid = this.m_ValidationRule.Validate(input, null).IsValid;
                 this.InputValid = isValid;
             }

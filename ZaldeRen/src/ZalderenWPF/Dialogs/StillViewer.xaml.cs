@@ -39,13 +39,11 @@ namespace ZalderenWPF.Dialogs {
                     // A single row of every still plus 47 pixels of fixed width. For example, 5
                     // stills at 160 give 847. If that is narrower than the current Width, shrink
                     // to it.
-                    if (((((numberOfStills * stillResolution) + 17) + 30) 
-                                < StillViewer.m_StillViewer.Width)) {
-                        StillViewer.m_StillViewer.Width = ((numberOfStills * stillResolution) + 17) + 30;
+                    if (numberOfStills * stillResolution + 17 + 30 < StillViewer.m_StillViewer.Width) {
+                        StillViewer.m_StillViewer.Width = numberOfStills * stillResolution + 17 + 30;
                     }
-                    else if (((((numberOfStills * stillResolution) + 17) + 30) 
-                                < StillViewer.m_StillViewer.MaxWidth)) {
-                        StillViewer.m_StillViewer.Width = ((numberOfStills * stillResolution) + 17) + 30;
+                    else if (numberOfStills * stillResolution + 17 + 30 < StillViewer.m_StillViewer.MaxWidth) {
+                        StillViewer.m_StillViewer.Width = numberOfStills * stillResolution + 17 + 30;
                     }
                     else {
                         // Find the first count that no longer fits under MaxWidth, then step back
@@ -53,12 +51,11 @@ namespace ZalderenWPF.Dialogs {
                         // stops, so the row holds 5 stills and is 847 wide. If not even one still
                         // fits, the count becomes 0 and the width is 47.
                         int stillsPerRow = 1;
-                        while ((((stillsPerRow * stillResolution) + 17) + 30)
-                                    < StillViewer.m_StillViewer.MaxWidth) {
-                            stillsPerRow = (stillsPerRow + 1);
+                        while (stillsPerRow * stillResolution + 17 + 30 < StillViewer.m_StillViewer.MaxWidth) {
+                            stillsPerRow++;
                         }
-                        stillsPerRow = (stillsPerRow - 1);
-                        StillViewer.m_StillViewer.Width = ((stillsPerRow * stillResolution) + 17) + 30;
+                        stillsPerRow--;
+                        StillViewer.m_StillViewer.Width = stillsPerRow * stillResolution + 17 + 30;
                     }
                     StillViewer.m_StillViewer.Show();
                 }));
