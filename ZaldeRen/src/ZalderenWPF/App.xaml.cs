@@ -138,10 +138,10 @@ namespace ZalderenWPF
                 if (arguments == "restart")
                 {
                     TimeSpan iterationDelay = TimeSpan.FromSeconds(1);
-                    var timeOut = 0;
+                    var attempts = 0;
 
                     // Wait until log in app shuts down
-                    while (m_OwnsApplicationMutex == false && timeOut < 10)
+                    while (m_OwnsApplicationMutex == false && attempts < 10)
                     {
                         // Each failed try makes a new unowned Mutex object and closes it again;
                         // the loop makes up to 10 tries with a one-second wait after each failure,
@@ -153,7 +153,7 @@ namespace ZalderenWPF
                             m_ApplicationMutex.Dispose();
                             await Task.Delay(iterationDelay);
                         }
-                        timeOut++;
+                        attempts++;
                         m_Logger.Info($@"Waiting for Zalderen instance to shut down");
                     }
 

@@ -76,23 +76,23 @@ namespace FenleNex.Controls
                 {
                     // Convert incoming value to a double.  Value is assumed to be a valid "length" string value.  If this 
                     // cast fails, the outer catch{} block will handle that. 
-                    var nfi = new System.Globalization.NumberFormatInfo();
+                    var numberFormat = new System.Globalization.NumberFormatInfo();
                     // A fresh NumberFormatInfo uses invariant separators, so "12.5" parses the
                     // same under any user culture.
-                    nfi.NegativeSign = "-";
+                    numberFormat.NegativeSign = "-";
 
                     // The value is rounded up below, so "12.2" gives a bottom margin of 13; a
                     // result outside the Int32 range throws and is ignored.
-                    var _Value = double.Parse((string)args.NewValue, nfi);
+                    var newMargin = double.Parse((string)args.NewValue, numberFormat);
 
                     // Get current Margin on the Panel. 
-                    Thickness _Margin = element.Margin;
+                    Thickness margin = element.Margin;
 
                     // Set new value for Bottom element. 
-                    _Margin.Bottom = System.Convert.ToInt32(global::System.Math.Ceiling(_Value));
+                    margin.Bottom = System.Convert.ToInt32(System.Math.Ceiling(newMargin));
 
                     // Assign new Margin back to Panel. 
-                    element.Margin = _Margin;
+                    element.Margin = margin;
                 }
                 catch { }
             }

@@ -17,10 +17,10 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
         /// </summary>
         public static void SetLeft(UIElement element, Double value)
         {
-            if (element is FrameworkElement _fwElement)
+            if (element is FrameworkElement frameworkElement)
             {
-                Thickness _margin = _fwElement.Margin;
-                _fwElement.Margin = new Thickness(value, _margin.Top, _margin.Right, _margin.Bottom);
+                Thickness margin = frameworkElement.Margin;
+                frameworkElement.Margin = new Thickness(value, margin.Top, margin.Right, margin.Bottom);
             }
         }
         /// <summary>
@@ -36,15 +36,15 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
         /// </summary>
         private static void OnLeftPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
-            if (obj is FrameworkElement _fwElement)
+            if (obj is FrameworkElement frameworkElement)
             {
                 try
                 {
-                    Thickness _margin = _fwElement.Margin;
+                    Thickness margin = frameworkElement.Margin;
                     // The cast throws if the new value is not a Double; such failures are ignored
                     // and the margin stays unchanged.
-                    _margin.Left = (Double)args.NewValue;
-                    _fwElement.Margin = _margin;
+                    margin.Left = (Double)args.NewValue;
+                    frameworkElement.Margin = margin;
                 }
                 catch
                 {
@@ -59,10 +59,10 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
         /// </summary>
         public static void SetTop(UIElement element, Double value)
         {
-            if (element is FrameworkElement _fwElement)
+            if (element is FrameworkElement frameworkElement)
             {
-                Thickness _margin = _fwElement.Margin;
-                _fwElement.Margin = new Thickness(_margin.Left, value, _margin.Right, _margin.Bottom);
+                Thickness margin = frameworkElement.Margin;
+                frameworkElement.Margin = new Thickness(margin.Left, value, margin.Right, margin.Bottom);
             }
         }
         public static Double GetTop(UIElement element)
@@ -74,13 +74,13 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
         /// </summary>
         private static void OnTopPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
-            if (obj is FrameworkElement _fwElement)
+            if (obj is FrameworkElement frameworkElement)
             {
                 try
                 {
-                    Thickness _margin = _fwElement.Margin;
-                    _margin.Top = (Double)args.NewValue;
-                    _fwElement.Margin = _margin;
+                    Thickness margin = frameworkElement.Margin;
+                    margin.Top = (Double)args.NewValue;
+                    frameworkElement.Margin = margin;
                 }
                 catch
                 {
@@ -95,10 +95,10 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
         /// </summary>
         public static void SetRight(UIElement element, Double value)
         {
-            if (element is FrameworkElement _fwElement)
+            if (element is FrameworkElement frameworkElement)
             {
-                Thickness _margin = _fwElement.Margin;
-                _fwElement.Margin = new Thickness(_margin.Left, _margin.Top, value, _margin.Bottom);
+                Thickness margin = frameworkElement.Margin;
+                frameworkElement.Margin = new Thickness(margin.Left, margin.Top, value, margin.Bottom);
             }
         }
         public static Double GetRight(UIElement element)
@@ -110,13 +110,13 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
         /// </summary>
         private static void OnRightPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
-            if (obj is FrameworkElement _fwElement)
+            if (obj is FrameworkElement frameworkElement)
             {
                 try
                 {
-                    Thickness _margin = _fwElement.Margin;
-                    _margin.Right = (Double)args.NewValue;
-                    _fwElement.Margin = _margin;
+                    Thickness margin = frameworkElement.Margin;
+                    margin.Right = (Double)args.NewValue;
+                    frameworkElement.Margin = margin;
                 }
                 catch
                 {
@@ -131,10 +131,10 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
         /// </summary>
         public static void SetBottom(UIElement element, Double value)
         {
-            if (element is FrameworkElement _fwElement)
+            if (element is FrameworkElement frameworkElement)
             {
-                Thickness _margin = _fwElement.Margin;
-                _fwElement.Margin = new Thickness(_margin.Left, _margin.Top, _margin.Right, value);
+                Thickness margin = frameworkElement.Margin;
+                frameworkElement.Margin = new Thickness(margin.Left, margin.Top, margin.Right, value);
             }
         }
         public static Double GetBottom(UIElement element)
@@ -146,13 +146,13 @@ namespace ZaldeRen.ALVATRO_DependencyProperties
         /// </summary>
         private static void OnBottomPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
-            if (obj is FrameworkElement _fwElement)
+            if (obj is FrameworkElement frameworkElement)
             {
                 try
                 {
-                    Thickness _margin = _fwElement.Margin;
-                    _margin.Bottom = (Double)args.NewValue;
-                    _fwElement.Margin = _margin;
+                    Thickness margin = frameworkElement.Margin;
+                    margin.Bottom = (Double)args.NewValue;
+                    frameworkElement.Margin = margin;
                 }
                 catch
                 {
