@@ -339,16 +339,16 @@ namespace CommandAutomation
 
         public static List<Command> GetCommandsFromJson(string json)
         {
-            List<Command> retVal = new List<Command>();
+            List<Command> commands = new List<Command>();
             foreach (var action in JArray.Parse(json).Children<JObject>())
             {
                 Command command = ConvertToCommand(action);
                 if(command != null)
                 {
-                    retVal.Add(command);
+                    commands.Add(command);
                 }
             }
-            return retVal;
+            return commands;
         }
 
         private static Command ConvertToCommand(JObject action)
